@@ -1,0 +1,12 @@
+using Flir.Cronos.IR.Formats;
+
+namespace ImgProc
+{
+    public class EditThermalImage
+    {
+        public static System.IO.Stream RemoveFusion(System.IO.Stream stream)
+        {
+            return ManagedJpgFff.RemoveFusion(stream);
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using Flir.Atlas.Image;
+using ImgProc.Helpers;
+
+namespace ImgProc.Meta
+{
+    public class CameraInformationMeta
+    {
+
+        internal CameraInformationMeta(FlirFileFormat.CALIB_INFO_T value, TemperatureUnit temperatureUnit)
+        {
+            Model = StringHelper.GetStringFromArray(value.camera_name);
+            SerialNumber = StringHelper.GetStringFromArray(value.camera_sn);
+        }
+
+        public string Model { get; set; }
+
+        public string SerialNumber { get; set; }
+
+        public double Fov { get; set; }
+    }
+}

@@ -1,0 +1,72 @@
+using Flir.Atlas.Image;
+using ImgProc.FlirFileFormat;
+using ImgProc.Helpers;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+
+namespace ImgProc.Meta
+{
+    public class MeasurementsMeta
+    {
+        private List<MeasurementSpotMeta> spots = new List<MeasurementSpotMeta>();
+        private readonly TemperatureUnit temperatureUnit;
+        internal MeasurementsMeta(FffFrame fffImage, TemperatureUnit temperatureUnit, RotateFlipType rotateFlipType, int orgWidth, int orgHeight)
+        {
+            this.temperatureUnit = temperatureUnit;
+            RotateFlipType = rotateFlipType;
+            OrgWidth = orgWidth;
+            OrgHeight = orgHeight;
+
+            PopulateSpots(fffImage);
+        }
+        private void PopulateSpots(FffFrame frame)
+        {
+            spots.Clear();
+            ushort n = 1;
+            while (true)
+            {
+                var spotResult = frame.GetSpotMeasureResult(n);
+                var spotFunc = frame.GetSpotMeasure(n);
+                if (spotResult == null || spotFunc == null)
+                    break;
+
+                int x = spotFunc.Value.x;
+                int y = spotFunc.Value.y;
+                if (RotateFlipType == RotateFlipType.Rotate90FlipNone)
+                {
+                    x = OrgHeight - spotFunc.Value.y;
+                    y = spotFunc.Value.x;
+                }
+                else if (RotateFlipType == RotateFlipType.Rotate270FlipNone)
+                {
+                    x = y;
+                    y = OrgWidth - spotFunc.Value.x;
+                }
+                var temperatureValue = new ThermalValue(KelvinToCurrentUnit(spotResult.Value.tvalue));
+                MeasurementSpotMeta spot = new MeasurementSpotMeta(x, y, temperatureValue, $"Sp{n}");
+                spots.Add(spot);
+
+                n++;
+            }
+        }
+        private double KelvinToCurrentUnit(double kelvin)
+        {
+            switch (temperatureUnit)
+            {
+                case TemperatureUnit.Celsius:
+                    return Flir.Atlas.Image.TemperatureConverter.KelvinToCelsius(kelvin);
+                case TemperatureUnit.Fahrenheit:
+                    return Flir.Atlas.Image.TemperatureConverter.KelvinToFahrenheit(kelvin);
+                default:
+                    return kelvin;
+            }
+        }
+        public IReadOnlyCollection<MeasurementSpotMeta> Spots => spots?.ToArray();
+        public RotateFlipType RotateFlipType { get; }
+
+        public int OrgWidth { get; }
+
+        public int OrgHeight { get; }
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using OBRONEX;
+
+class Examples
+{
+    void GetMetadata()
+    {
+        SDK sdk = new SDK();
+        Snapshot snapshot = sdk.LoadSnapshot("snapshot.nlz");
+
+        Console.WriteLine($"Created at: {snapshot.CreatedLocal}");
+        Console.WriteLine($"Label: {snapshot.Label}");
+        Console.WriteLine($"Currency: {snapshot.Currency}");
+        Console.WriteLine($"Camera filter mode: {snapshot.CameraMode}");
+    }
+
+    void ExportAcousticImage()
+    {
+        SDK sdk = new SDK();
+        Snapshot snapshot = sdk.LoadSnapshot("snapshot.nlz");
+
+        System.Drawing.Image image = (System.Drawing.Image) snapshot.BlendedImageAtTime(TimeSpan.FromTicks(0));
+
+        image.Save("acousticImage.png");
+    }
+
+    void CalculateMaxSPL()
+    {
+        SDK sdk = new SDK();
+        Snapshot snapshot = sdk.LoadSnapshot("snapshot.nlz");
+
+        float splValue = snapshot.MaxSplValue(TimeSpan.FromTicks(0));
+
+        Console.WriteLine($"Max. SPL of snapshot: {splValue}");
+    }
+
+    void CalculateLeakSize()
+    {
+        var sdk = new SDK();
+        var snapshot = sdk.LoadSnapshot("snapshot.nlz");
+
+        var interval = snapshot.Duration;
+
+        if (snapshot is LeakSnapshot leakSnapshot)
+        {
+            Console.WriteLine($"Leak detected: {leakSnapshot.LeakDetected(interval)}");
+            Console.WriteLine($"Leak size: {leakSnapshot.LeakSizeLpmin(interval)}");
+            Console.WriteLine($"Specific power: {leakSnapshot.SpecificPower()}");
+        }
+    }
+}
