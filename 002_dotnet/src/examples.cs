@@ -3,6 +3,12 @@ using OBRONEX;
 
 class Examples
 {
+    static void Main()
+    {
+        var examples = new Examples();
+        examples.GetMetadata(); examples.ExportAcousticImage(); examples.CalculateMaxSPL(); examples.CalculateLeakSize();
+    }
+
     void GetMetadata()
     {
         SDK sdk = new SDK();

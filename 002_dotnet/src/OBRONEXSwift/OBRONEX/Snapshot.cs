@@ -78,7 +78,7 @@ namespace OBRONEX
                     outsize = NLSDKFFI.nl_snapshot_save_to_memory(sdkptr, ptr, memhandle.AddrOfPinnedObject(), size);
                     if (outsize == 0)
                     {
-                        throw new Exception(NLSDKFFI.obronex_get_last_error(ptr));
+                        throw new Exception(NLSDKFFI.obronex_get_last_error(sdkptr));
                     }
                     memstream.SetLength(Convert.ToInt64(outsize));
                 }
@@ -753,8 +753,8 @@ namespace OBRONEX
             {
                 TimeSpan time = start + TimeSpan.FromMilliseconds(i * rate);
                 float[,] outslice = SplMatrixAtTime(time);
-                int len = outslice.Length * 4;
-                Buffer.BlockCopy(outslice, 0, outmatrix, i * len, len);
+                for (int x = 0; x < width; x++)
+                    for (int y = 0; y < height; y++) outmatrix[x, y, i] = outslice[x, y];
             }
             return outmatrix;
         }
