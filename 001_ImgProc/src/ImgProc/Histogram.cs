@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace ImgProc
 {
@@ -15,7 +16,7 @@ namespace ImgProc
             this.actionUpdateHistogram = action;
         }
 
-        internal void Update(int[] freq, double max, double min)
+        internal void Update(int[] freq, double min, double max)
         {
             Min = min;
             Max = max;
@@ -34,11 +35,18 @@ namespace ImgProc
 
         public double SampleCount
         {
-            get { return 0; }
+            get { return Frequency?.Sum() ?? 0; }
         }
+
+        internal double FixedMin { get; private set; }
+        internal double FixedMax { get; private set; }
 
         public void SetFixedValues(double min, double max)
         {
+            FixedMin = min;
+            FixedMax = max;
+            ScaleType = HistogramType.Fixed;
+            actionUpdateHistogram?.Invoke();
         }
 
         public int Count

@@ -252,6 +252,12 @@ namespace ImgProc.Recorder
                 FrameCounter = 0;
                 LostFrames = 0;
 
+                // Keep only the last pre-recorded frames; the rest of the buffer is free for recording.
+                while (WorkerQueue.Count > PrerecordingSettings.Frames)
+                {
+                    ImageQueue.Enqueue(WorkerQueue.Dequeue());
+                }
+
                 WriteImagesWorkerThread = new Thread(Worker)
                 {
                     Priority = ThreadPriority.AboveNormal

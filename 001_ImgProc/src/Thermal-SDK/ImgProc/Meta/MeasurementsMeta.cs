@@ -35,13 +35,13 @@ namespace ImgProc.Meta
                 int y = spotFunc.Value.y;
                 if (RotateFlipType == RotateFlipType.Rotate90FlipNone)
                 {
-                    x = OrgHeight - spotFunc.Value.y;
+                    x = OrgHeight - 1 - spotFunc.Value.y;
                     y = spotFunc.Value.x;
                 }
                 else if (RotateFlipType == RotateFlipType.Rotate270FlipNone)
                 {
                     x = y;
-                    y = OrgWidth - spotFunc.Value.x;
+                    y = OrgWidth - 1 - spotFunc.Value.x;
                 }
                 var temperatureValue = new ThermalValue(KelvinToCurrentUnit(spotResult.Value.tvalue));
                 MeasurementSpotMeta spot = new MeasurementSpotMeta(x, y, temperatureValue, $"Sp{n}");

@@ -44,8 +44,10 @@ namespace ImgProc.Plot
 
         private void SequenceThermalImage_CropChanged(object sender, CropChangedEventArgs e)
         {
-            var rectangle = e.RegionOfInterest.Value;
-            plotSequenceFile.SetCrop(e.RegionOfInterest.Value);
+            if (e.RegionOfInterest == null)
+                plotSequenceFile.ResetCrop();
+            else
+                plotSequenceFile.SetCrop(e.RegionOfInterest.Value);
             OnImageParametersChanged();
         }
 

@@ -1,0 +1,9 @@
+namespace ImgProc
+{
+    public enum Blending
+    {
+        None,
+        Average,
+        Smooth
+    }
+}

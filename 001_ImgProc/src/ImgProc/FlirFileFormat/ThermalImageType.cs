@@ -1,0 +1,10 @@
+namespace ImgProc.FlirFileFormat
+{
+    public enum ThermalImageType
+    {
+        None,
+        RadiometricJpg,
+        Fff,
+        Sequence
+    }
+}

@@ -1,0 +1,8 @@
+namespace ImgProc
+{
+    public enum HistogramType
+    {
+        Auto,
+        Fixed
+    }
+}

@@ -1,0 +1,7 @@
+namespace ImgProc
+{
+    public class ImageParameters
+    {
+        public double NormOffset { get; set; }
+    }
+}

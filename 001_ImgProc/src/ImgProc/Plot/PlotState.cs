@@ -1,0 +1,9 @@
+namespace ImgProc.Plot
+{
+    public enum PlotState
+    {
+        Idle,
+        Working,
+        Suspended
+    }
+}

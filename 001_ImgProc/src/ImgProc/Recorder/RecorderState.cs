@@ -1,0 +1,9 @@
+namespace ImgProc.Recorder
+{
+    public enum RecorderState
+    {
+        Stopped,
+        Recording,
+        Paused
+    }
+}

@@ -1,0 +1,10 @@
+// Stands in for FLIR's Atlas/Cronos .NET SDK, written from the calls in 001_ImgProc.
+namespace Flir.Atlas.Image
+{
+    public enum TemperatureUnit
+    {
+        Celsius,
+        Fahrenheit,
+        Kelvin
+    }
+}

@@ -1,0 +1,9 @@
+// Stands in for FLIR's Atlas/Cronos .NET SDK, written from the calls in 001_ImgProc.
+namespace Flir.Cronos.IR.Formats
+{
+    public enum IRValueState
+    {
+        Valid,
+        Invalid
+    }
+}

@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using ImgProc.FlirFileFormat;
+using Xunit;
+using static ImgProc.Tests.Samples;
+using static ImgProc.Tests.SequenceTests;
+
+namespace ImgProc.Tests
+{
+    public class LiveTests
+    {
+        static double[] Values(ThermalImageBase image)
+        {
+            double[] values = null;
+            image.Measurements.GetValues(ref values, new Rectangle(0, 0, Width, Height));
+            return values;
+        }
+
+        [Fact]
+        public void I14_CurrentFrameOfSequenceOrLiveImageBecomesAJpeg()
+        {
+            using var seq = OpenSeq(RecorderTests.Record(Frame(0), Frame(1)));
+            seq.Next();
+            using var live = new LiveThermalImage();
+            Assert.True(live.Load(Frame(2)));
+            foreach (var (image, warm) in new (FffImage, int)[] { (seq, 100), (live, 200) })
+            {
+                using var jpg = image.GetImage();
+                Assert.Equal(Values(image), Values(jpg));
+                var saved = new MemoryStream();
+                using (var thumbnail = new Bitmap(Width, Height))
+                    jpg.Save(saved, thumbnail);
+                saved.Position = 0;
+                using var again = Open(saved);
+                Assert.Equal(Values(image), Values(again));
+                Assert.Equal(300 + warm, Values(again)[0]);
+            }
+        }
+
+        [Fact]
+        public void I15_LiveImageShowsEachFrameAndRefreshesTheHistogram()
+        {
+            using var live = new LiveThermalImage { IntervalRefreshHistogram = 3 };
+            var histogram = live.Histogram;
+            var maxima = new List<double>();
+            for (int k = 0; k < 6; k++)
+            {
+                Assert.True(live.Load(Frame(k)));
+                Assert.Equal(343 + 100 * k, At(live, 3, 4));
+                maxima.Add(histogram.Max);
+            }
+            Assert.Equal(new double[] { 357, 357, 557, 557, 557, 857 }, maxima);
+
+            var shown = live.ThermalImage.GetData();
+            Assert.False(live.Load(new byte[] { 1, 2, 3 }));
+            Assert.Equal(shown, live.ThermalImage.GetData());
+            Assert.Equal(843, At(live, 3, 4));
+        }
+
+        [Fact]
+        public void I15_YCbCrSwitchKeepsOrDropsTheVisualImage()
+        {
+            var visual = Convert.ToHexString(new byte[] { 0xFF, 0xD8, 0x12, 0x34, 0x56, 0xFF, 0xD9 });
+            var frame = new FffFrame();
+            frame.Load(Frame(0));
+            frame.AddVisual(Convert.FromHexString(visual), null);
+            var fff = new MemoryStream();
+            frame.Save(fff);
+
+            using var live = new LiveThermalImage();
+            live.DisableYCbCr();
+            Assert.True(live.Load(fff.ToArray()));
+            Assert.DoesNotContain(visual, Convert.ToHexString(live.ThermalImage.GetData()));
+            live.EnableYCbCr();
+            Assert.True(live.Load(fff.ToArray()));
+            Assert.Contains(visual, Convert.ToHexString(live.ThermalImage.GetData()));
+        }
+    }
+}

@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Threading;
+using ImgProc.Plot;
+using Xunit;
+using static ImgProc.Tests.Samples;
+
+namespace ImgProc.Tests
+{
+    public class PlotTests
+    {
+        /// <summary>
+        ///     Waits until the worker is idle with every value computed
+        /// </summary>
+        static void Settle(TimeTemperaturePlot plot, AutoResetEvent idle)
+        {
+            while (plot.State != PlotState.Idle || plot.ImageMeasurements.Any(m => !m.IsValid)
+                   || (plot.MeasurementShapes?.Any(s => s.Measurements.Any(m => !m.IsValid)) ?? false))
+                Assert.True(idle.WaitOne(10000), "The plot worker did not get idle");
+        }
+
+        static double[] Values(IEnumerable<Measurement> m) => m.SelectMany(v => new[] { v.Min.Value, v.Max.Value, v.Avg.Value }).ToArray();
+
+        static double[] Values(IEnumerable<ImageResult> m) => m.SelectMany(v => new[] { v.Min.Value, v.Max.Value, v.Avg.Value }).ToArray();
+
+        /// <summary>
+        ///     Min, max, average of each frame of the watched sequence, measured on it directly
+        /// </summary>
+        static double[] Expected(SequenceThermalImage seq, Func<Measurements, Statistics> stats)
+        {
+            var result = Enumerable.Range(0, seq.Count).SelectMany(i => { seq.MoveTo(i); var s = stats(seq.Measurements); return new[] { s.Min.Value, s.Max.Value, s.Avg.Value }; }).ToArray();
+            seq.First();
+            return result;
+        }
+
+        static (SequenceThermalImage, TimeTemperaturePlot, AutoResetEvent) Start(out ConcurrentQueue<PlotState> states)
+        {
+            var seq = SequenceTests.OpenSeq(RecorderTests.Record(Frame(0), Frame(1), Frame(2)));
+            seq.ThermalImage.Measurements.Add(new Point(3, 4));
+            seq.ThermalImage.Measurements.Add(new Rectangle(1, 1, 3, 2));
+            var plot = seq.PlotManager;
+            var idle = new AutoResetEvent(false);
+            var queue = states = new ConcurrentQueue<PlotState>();
+            plot.StateUpdated += (s, e) => { queue.Enqueue(e.State); if (e.State == PlotState.Idle) idle.Set(); };
+            foreach (var shape in seq.ThermalImage.Measurements)
+                plot.Subscribe(shape);
+            plot.SubscribeToImage();
+            plot.Run();
+            Settle(plot, idle);
+            return (seq, plot, idle);
+        }
+
+        [Fact]
+        public void I13_PlotsEachFrameOfTheSubscribedShapesAndImage()
+        {
+            int updated = 0, shapeValues = 0, imageValues = 0;
+            var (seq, plot, idle) = Start(out var states);
+            using (seq)
+            {
+                Assert.Equal(new[] { PlotState.Working, PlotState.Idle }, states);
+                // Frame k is 300 + x + 10 y + 100 k kelvin: spot (3, 4); box x 1..3, y 1..2; the whole 8 x 6 image
+                var shapes = plot.MeasurementShapes;
+                Assert.Equal(new double[] { 343, 343, 343, 443, 443, 443, 543, 543, 543 }, Values(shapes[0].Measurements));
+                Assert.Equal(new double[] { 311, 323, 317, 411, 423, 417, 511, 523, 517 }, Values(shapes[1].Measurements));
+                Assert.Equal(new[] { 300, 357, 328.5, 400, 457, 428.5, 500, 557, 528.5 }, Values(plot.ImageMeasurements));
+                var all = shapes.SelectMany(s => s.Measurements).Concat<MeasurementBase>(plot.ImageMeasurements).ToList();
+                Assert.Equal(new[] { 0, 1, 2, 0, 1, 2, 0, 1, 2 }, all.Select(m => m.Index));
+                Assert.All(all, m => Assert.Equal((true, seq.GetTimestamps()[m.Index]), (m.IsValid, m.DateTime)));
+                Assert.Equal(seq.ThermalImage.Measurements.Select(s => s.Identity), shapes.Select(s => s.IdentityOriginal));
+                Assert.Equal(shapes[1].IdentityOriginal, shapes[1].Measurements[2].Id);
+
+                plot.Updated += (s, e) => Interlocked.Increment(ref updated);
+                plot.MeasurementPlotValueUpdated += (s, e) => Interlocked.Increment(ref shapeValues);
+                plot.ImagePlotValueUpdated += (s, e) => Interlocked.Increment(ref imageValues);
+                plot.SubscribeToImage();
+                Settle(plot, idle);
+                Assert.Equal((3, 0, 3), (updated, shapeValues, imageValues));
+
+                plot.Stop();
+                Assert.Equal(PlotState.Suspended, plot.State);
+                var removed = new List<Guid>();
+                plot.SeriesRemoved += (s, e) => removed.Add(e.Id);
+                plot.Unsubscribe();
+                Assert.Equal(shapes.Select(s => s.IdentityOriginal), removed);
+                Assert.Null(plot.MeasurementShapes);
+                Assert.Null(plot.ImageMeasurements);
+            }
+        }
+
+        [Fact]
+        public void I13_ChangesToTheWatchedSequenceAreComputedAgain()
+        {
+            var (seq, plot, idle) = Start(out _);
+            using (seq)
+            {
+                var spot = (Flir.Atlas.Image.Measurements.MeasurementSpot)seq.ThermalImage.Measurements.First();
+                var box = (Flir.Atlas.Image.Measurements.MeasurementRectangle)seq.ThermalImage.Measurements.Last();
+
+                box.Rectangle = new Rectangle(4, 2, 2, 3);
+                Settle(plot, idle);
+                Assert.Equal(Expected(seq, m => m.GetStatistics(box.Rectangle)), Values(plot.MeasurementShapes[1].Measurements));
+                Assert.Equal(new double[] { 324, 345, 334.5 }, Values(plot.MeasurementShapes[1].Measurements).Take(3));
+
+                seq.ThermalImage.ThermalParameters.Emissivity = 0.5;
+                Settle(plot, idle);
+                Assert.Equal(Expected(seq, m => m.GetStatistics(new[] { spot.Point })), Values(plot.MeasurementShapes[0].Measurements));
+                Assert.Equal(Expected(seq, m => m.GetStatistics(box.Rectangle)), Values(plot.MeasurementShapes[1].Measurements));
+                Assert.Equal(Expected(seq, m => m.GetStatistics(new Rectangle(0, 0, Width, Height))), Values(plot.ImageMeasurements));
+                Assert.True(plot.ImageMeasurements[0].Max.Value > 357);
+
+                var removed = new List<Guid>();
+                plot.SeriesRemoved += (s, e) => removed.Add(e.Id);
+                seq.ThermalImage.Measurements.Remove(spot);
+                Assert.Equal(new[] { spot.Identity }, removed);
+                Assert.Equal(new[] { box.Identity }, plot.MeasurementShapes.Select(s => s.IdentityOriginal));
+
+                var whole = Values(plot.ImageMeasurements);
+                seq.SetCrop(new Rectangle(2, 1, 3, 2));
+                Settle(plot, idle);
+                Assert.Equal(Expected(seq, m => m.GetStatistics(new Rectangle(0, 0, 3, 2))), Values(plot.ImageMeasurements));
+                seq.ResetCrop();
+                Settle(plot, idle);
+                Assert.Equal(whole, Values(plot.ImageMeasurements));
+                plot.Stop();
+            }
+        }
+    }
+}
