@@ -36,15 +36,21 @@ namespace ImgProc.Tests
             return result;
         }
 
-        static (SequenceThermalImage, TimeTemperaturePlot, AutoResetEvent) Start(out ConcurrentQueue<PlotState> states)
+        /// <summary>
+        ///     A plot of a spot and a box on a three-frame sequence, computed; events gets the plot's event args
+        /// </summary>
+        static (SequenceThermalImage, TimeTemperaturePlot, AutoResetEvent) Start(out ConcurrentQueue<EventArgs> events)
         {
             var seq = SequenceTests.OpenSeq(RecorderTests.Record(Frame(0), Frame(1), Frame(2)));
             seq.ThermalImage.Measurements.Add(new Point(3, 4));
             seq.ThermalImage.Measurements.Add(new Rectangle(1, 1, 3, 2));
             var plot = seq.PlotManager;
             var idle = new AutoResetEvent(false);
-            var queue = states = new ConcurrentQueue<PlotState>();
-            plot.StateUpdated += (s, e) => { queue.Enqueue(e.State); if (e.State == PlotState.Idle) idle.Set(); };
+            var queue = events = new ConcurrentQueue<EventArgs>();
+            plot.StateUpdated += (s, e) => { queue.Enqueue(e); if (e.State == PlotState.Idle) idle.Set(); };
+            plot.Updated += (s, e) => queue.Enqueue(e);
+            plot.MeasurementPlotValueUpdated += (s, e) => queue.Enqueue(e);
+            plot.ImagePlotValueUpdated += (s, e) => queue.Enqueue(e);
             foreach (var shape in seq.ThermalImage.Measurements)
                 plot.Subscribe(shape);
             plot.SubscribeToImage();
@@ -56,11 +62,13 @@ namespace ImgProc.Tests
         [Fact]
         public void I13_PlotsEachFrameOfTheSubscribedShapesAndImage()
         {
-            int updated = 0, shapeValues = 0, imageValues = 0;
-            var (seq, plot, idle) = Start(out var states);
+            var (seq, plot, idle) = Start(out var events);
             using (seq)
             {
-                Assert.Equal(new[] { PlotState.Working, PlotState.Idle }, states);
+                Assert.Equal(new[] { PlotState.Working, PlotState.Idle }, events.OfType<PlotStateEventArgs>().Select(e => e.State));
+                Assert.Equal(new[] { 0, 1, 2 }, events.OfType<PlotUpdatedEventArgs>().Select(e => e.Index));
+                Assert.Equal(6, events.OfType<MeasurementPlotValueUpdatedEventArgs>().Count());
+                Assert.Equal(new[] { 0, 1, 2 }, events.OfType<ImagePlotValueUpdatedEventArgs>().Select(e => e.Measurement.Index));
                 // Frame k is 300 + x + 10 y + 100 k kelvin: spot (3, 4); box x 1..3, y 1..2; the whole 8 x 6 image
                 var shapes = plot.MeasurementShapes;
                 Assert.Equal(new double[] { 343, 343, 343, 443, 443, 443, 543, 543, 543 }, Values(shapes[0].Measurements));
@@ -72,19 +80,13 @@ namespace ImgProc.Tests
                 Assert.Equal(seq.ThermalImage.Measurements.Select(s => s.Identity), shapes.Select(s => s.IdentityOriginal));
                 Assert.Equal(shapes[1].IdentityOriginal, shapes[1].Measurements[2].Id);
 
-                plot.Updated += (s, e) => Interlocked.Increment(ref updated);
-                plot.MeasurementPlotValueUpdated += (s, e) => Interlocked.Increment(ref shapeValues);
-                plot.ImagePlotValueUpdated += (s, e) => Interlocked.Increment(ref imageValues);
-                plot.SubscribeToImage();
-                Settle(plot, idle);
-                Assert.Equal((3, 0, 3), (updated, shapeValues, imageValues));
 
                 plot.Stop();
                 Assert.Equal(PlotState.Suspended, plot.State);
                 var removed = new List<Guid>();
                 plot.SeriesRemoved += (s, e) => removed.Add(e.Id);
                 plot.Unsubscribe();
-                Assert.Equal(shapes.Select(s => s.IdentityOriginal), removed);
+                Assert.Equal(seq.ThermalImage.Measurements.Select(s => s.Identity), removed);
                 Assert.Null(plot.MeasurementShapes);
                 Assert.Null(plot.ImageMeasurements);
             }

@@ -178,7 +178,7 @@ namespace ImgProc.Plot
                     {
                         var shape = plotSequenceFile.SequenceToMonitor.ThermalImage.Measurements.Where(x => x.Identity == plotMeasurementShape.IdentityOriginal).FirstOrDefault();
                         if (shape != null && (!shape.ThermalParameters.UseCustomObjectParameters || forceUpdate))
-                            InvalidatePlotMeasurement(plotMeasurementShape, false);
+                            plotMeasurementShape.Measurements.ForEach(x => x.IsValid = false);
                     }
 
             wakeUpDetectionThread.Set();
