@@ -15,15 +15,13 @@ namespace Flir
     /// </summary>
     public class CameraStandIn
     {
+        readonly string name, serialNumber;
+
         public CameraStandIn(string name, string serialNumber)
         {
-            Name = name;
-            SerialNumber = serialNumber;
+            this.name = name;
+            this.serialNumber = serialNumber;
         }
-
-        public string Name { get; }
-
-        public string SerialNumber { get; }
 
         /// <summary>
         ///     Object parameters written into each frame
@@ -42,7 +40,7 @@ namespace Flir
             var frame = new FffData();
             frame.SetPixels(kelvin.GetLength(1), kelvin.GetLength(0), kelvin.Cast<float>().ToArray());
             frame.ObjectParameters = Parameters;
-            frame.Set(FffData.CALIB_INFO, Ascii(Name, 32).Concat(Ascii(SerialNumber, 16)).ToArray());
+            frame.Set(FffData.CALIB_INFO, Ascii(name, 32).Concat(Ascii(serialNumber, 16)).ToArray());
             frame.Set(FffData.TIME, BitConverter.GetBytes(time.ToUnixTimeMilliseconds()));
             for (int i = 0; i < spots.Length; i++)
             {
@@ -59,8 +57,7 @@ namespace Flir
         /// </summary>
         public byte[] Jpeg(Point? stitch, params byte[][] frames)
         {
-            var jpeg = new JpegFile { Image = JpegFile.Read(JpegFile.Render(FffData.Read(frames[0]))).Image };
-            jpeg.Blocks[JpegFile.FffBlock] = frames[0];
+            var jpeg = new JpegFile { Image = JpegFile.Render(FffData.Parse(frames[0])), Fff = frames[0] };
             if (frames.Length > 1)
             {
                 jpeg.Blocks[ManagedJpgFff.UltraMaxBlock] = frames.SelectMany(f => f).ToArray();

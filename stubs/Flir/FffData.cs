@@ -31,10 +31,14 @@ namespace Flir.Cronos.IR.Formats
         internal int Length => 20 + Records.Sum(r => 6 + r.Value.Length);
 
         /// <summary>
-        ///     The frame starting at pos, or null when no FFF frame with pixels starts there
+        ///     The frame starting at pos, or null when no FFF frame with pixels starts there (or data is null)
         /// </summary>
         internal static FffData Read(byte[] data, int pos = 0)
         {
+            if (data == null)
+            {
+                return null;
+            }
             try
             {
                 using (var reader = new BinaryReader(new MemoryStream(data, pos, data.Length - pos)))
@@ -79,6 +83,27 @@ namespace Flir.Cronos.IR.Formats
             {
                 return null;
             }
+        }
+
+        /// <summary>
+        ///     The frame in fff; throws when fff holds no FFF frame with pixels
+        /// </summary>
+        internal static FffData Parse(byte[] fff)
+        {
+            return Read(fff) ?? throw new InvalidDataException("No FFF frame with pixels");
+        }
+
+        /// <summary>
+        ///     The frames one after another from the start of data, up to the first place where no FFF frame with pixels starts
+        /// </summary>
+        internal static List<FffData> ReadSequence(byte[] data)
+        {
+            var frames = new List<FffData>();
+            for (int pos = 0; Read(data, pos) is FffData frame; pos += frame.Length)
+            {
+                frames.Add(frame);
+            }
+            return frames;
         }
 
         internal byte[] ToArray()

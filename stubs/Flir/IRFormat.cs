@@ -29,8 +29,8 @@ namespace Flir.Cronos.IR.Formats
         public void Save(Stream stream)
         {
             var jpeg = (Fff as ManagedJpgFff)?.Jpeg.Clone() ?? new JpegFile();
-            jpeg.Blocks[JpegFile.FffBlock] = (Frame ?? throw new InvalidOperationException("No image to save")).ToArray();
-            jpeg.Image = JpegFile.Read(JpegFile.Render(Frame)).Image;
+            jpeg.Fff = (Frame ?? throw new InvalidOperationException("No image to save")).ToArray();
+            jpeg.Image = JpegFile.Render(Frame);
             jpeg.Write(stream);
         }
     }

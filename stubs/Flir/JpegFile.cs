@@ -18,7 +18,7 @@ namespace Flir.Cronos.IR.Formats
     */
     internal sealed class JpegFile
     {
-        internal const ushort FffBlock = 1;
+        const ushort FffBlock = 1;
 
         const int ChunkSize = 65535 - 2 - 7;
         static readonly byte[] ExifName = Encoding.ASCII.GetBytes("Exif\0\0");
@@ -29,6 +29,15 @@ namespace Flir.Cronos.IR.Formats
         internal byte[] Xmp;
         internal SortedDictionary<ushort, byte[]> Blocks = new SortedDictionary<ushort, byte[]>();
         internal byte[] Image;
+
+        /// <summary>
+        ///     Block 1, the FFF frame; null when there is none
+        /// </summary>
+        internal byte[] Fff
+        {
+            get => Blocks.TryGetValue(FffBlock, out var fff) ? fff : null;
+            set => Blocks[FffBlock] = value;
+        }
 
         internal static JpegFile Read(byte[] data)
         {
@@ -110,7 +119,7 @@ namespace Flir.Cronos.IR.Formats
         }
 
         /// <summary>
-        ///     A grey JPEG picture of the frame, from its coldest to its hottest pixel
+        ///     The picture's segments (Image) of a grey JPEG of the frame, from its coldest to its hottest pixel
         /// </summary>
         internal static byte[] Render(FffData frame)
         {
@@ -124,7 +133,7 @@ namespace Flir.Cronos.IR.Formats
                     bitmap.SetPixel(i % frame.Width, i / frame.Width, Color.FromArgb(grey, grey, grey));
                 }
                 bitmap.Save(stream, ImageFormat.Jpeg);
-                return stream.ToArray();
+                return Read(stream.ToArray()).Image;
             }
         }
 

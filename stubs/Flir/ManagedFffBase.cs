@@ -110,6 +110,11 @@ namespace Flir.Cronos.IR.Formats
             }
         }
 
+        /// <summary>
+        ///     The frame as shown; throws before a frame is loaded
+        /// </summary>
+        internal FffData Shown => Current ?? throw new InvalidOperationException("No FFF data loaded");
+
         public byte[] GetFlirFileFormat()
         {
             return Current?.ToArray();
@@ -213,17 +218,17 @@ namespace Flir.Cronos.IR.Formats
 
         public StatisticsValues GetStatistics(Point[] points, IRadiometricData radiometricData, byte[] mask)
         {
-            return Statistics(points, radiometricData, mask);
+            return Statistics(Shown, points, radiometricData, mask);
         }
 
         public StatisticsValues GetStatistics(Rectangle rectangle, IRadiometricData radiometricData, byte[] mask)
         {
-            return Statistics(Pixels(rectangle), radiometricData, mask);
+            return Statistics(Shown, Pixels(rectangle), radiometricData, mask);
         }
 
         public StatisticsValues GetStatistics(ScanLine[] scanLines, IRadiometricData radiometricData, byte[] mask)
         {
-            return Statistics(scanLines.SelectMany(l => Enumerable.Range(l.Start.X, l.Items).Select(x => new Point(x, l.Start.Y))), radiometricData, mask);
+            return Statistics(Shown, scanLines.SelectMany(l => Enumerable.Range(l.Start.X, l.Items).Select(x => new Point(x, l.Start.Y))), radiometricData, mask);
         }
 
         /// <summary>
@@ -231,7 +236,7 @@ namespace Flir.Cronos.IR.Formats
         /// </summary>
         public IRValueState GetValues(ref double[] values, Rectangle rectangle, IRadiometricData radiometricData, byte[] mask)
         {
-            var frame = Current ?? throw new InvalidOperationException("No FFF data loaded");
+            var frame = Shown;
             if (rectangle.IsEmpty || !new Rectangle(0, 0, frame.Width, frame.Height).Contains(rectangle))
             {
                 return IRValueState.Invalid;
@@ -251,11 +256,10 @@ namespace Flir.Cronos.IR.Formats
         }
 
         /// <summary>
-        ///     Statistics of pixels of the frame as shown, evaluated with radiometricData when given; mask bytes of 0 leave pixels out
+        ///     Statistics of pixels of frame (the frame as shown), evaluated with radiometricData when given; mask bytes of 0 leave pixels out
         /// </summary>
-        internal StatisticsValues Statistics(IEnumerable<Point> points, IRadiometricData radiometricData, byte[] mask)
+        internal static StatisticsValues Statistics(FffData frame, IEnumerable<Point> points, IRadiometricData radiometricData, byte[] mask)
         {
-            var frame = Current ?? throw new InvalidOperationException("No FFF data loaded");
             var t = Evaluate(frame, radiometricData, mask);
             var result = new StatisticsValues { Min = double.MaxValue, Max = double.MinValue };
             double sum = 0, squares = 0;
@@ -296,9 +300,12 @@ namespace Flir.Cronos.IR.Formats
             return result;
         }
 
-        static IEnumerable<Point> Pixels(Rectangle r)
+        /// <summary>
+        ///     The pixels of r, row by row; none when r is empty
+        /// </summary>
+        internal static IEnumerable<Point> Pixels(Rectangle r)
         {
-            return Enumerable.Range(r.Top, r.Height).SelectMany(y => Enumerable.Range(r.Left, r.Width).Select(x => new Point(x, y)));
+            return Enumerable.Range(r.Top, Math.Max(0, r.Height)).SelectMany(y => Enumerable.Range(r.Left, Math.Max(0, r.Width)).Select(x => new Point(x, y)));
         }
 
         static float[] Evaluate(FffData frame, IRadiometricData radiometricData, byte[] mask)
@@ -328,7 +335,7 @@ namespace Flir.Cronos.IR.Formats
             {
                 throw new ArgumentOutOfRangeException(nameof(count));
             }
-            var t = (Current ?? throw new InvalidOperationException("No FFF data loaded")).Temperatures;
+            var t = Shown.Temperatures;
             if (!(min < max))
             {
                 min = t.Min();
@@ -354,7 +361,7 @@ namespace Flir.Cronos.IR.Formats
             {
                 throw new ArgumentOutOfRangeException(nameof(index), "A palette has 256 entries");
             }
-            var t = (Current ?? throw new InvalidOperationException("No FFF data loaded")).Temperatures;
+            var t = Shown.Temperatures;
             double min = t.Min(), max = t.Max();
             return min + index * (max - min) / 255;
         }

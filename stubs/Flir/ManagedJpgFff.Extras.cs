@@ -8,7 +8,7 @@ namespace Flir.Cronos.IR.Formats
 {
     /// <summary>
     ///     JPEG-only extras: sketch, UltraMax frames, fusion removal. Their data go in JpegFile blocks beside the FFF (id 1):
-    ///     block 2, the sketch: byte enabled (1) or not (0), int32 width, int32 height, PNG bytes;
+    ///     block 2, the sketch: byte enabled (1) or not (0), then PNG bytes;
     ///     block 3, the UltraMax frames: FFF frames of one scene one after another. The camera moves by half a pixel between
     ///     them: frame k sees the scene shifted by k % 2 half pixels to the right and k / 2 % 2 half pixels down.
     /// </summary>
@@ -18,15 +18,15 @@ namespace Flir.Cronos.IR.Formats
 
         public byte[] GetSketchImage()
         {
-            return Jpeg.Blocks.TryGetValue(SketchBlock, out var sketch) ? sketch.Skip(9).ToArray() : null;
+            return Jpeg.Blocks.TryGetValue(SketchBlock, out var sketch) ? sketch.Skip(1).ToArray() : null;
         }
 
         /// <summary>
-        ///     Sets the sketch, enabled
+        ///     Sets the sketch, enabled; its size is the PNG's own
         /// </summary>
         public void SetSketchImage(byte[] png, int width, int height)
         {
-            Jpeg.Blocks[SketchBlock] = new byte[] { 1 }.Concat(BitConverter.GetBytes(width)).Concat(BitConverter.GetBytes(height)).Concat(png).ToArray();
+            Jpeg.Blocks[SketchBlock] = new byte[] { 1 }.Concat(png).ToArray();
         }
 
         public void RemoveSketchImage()
@@ -91,13 +91,8 @@ namespace Flir.Cronos.IR.Formats
 
         List<FffData> Frames()
         {
-            var frames = new List<FffData>();
             Jpeg.Blocks.TryGetValue(UltraMaxBlock, out var data);
-            for (int pos = 0; data != null && FffData.Read(data, pos) is FffData frame; pos += frame.Length)
-            {
-                frames.Add(frame);
-            }
-            return frames;
+            return FffData.ReadSequence(data);
         }
 
         /// <summary>
@@ -106,11 +101,10 @@ namespace Flir.Cronos.IR.Formats
         public static Stream RemoveFusion(Stream stream)
         {
             var jpeg = JpegFile.Read(ReadAll(stream));
-            jpeg.Blocks.TryGetValue(JpegFile.FffBlock, out var fff);
-            var frame = (fff == null ? null : FffData.Read(fff)) ?? throw new InvalidDataException("No FFF frame with pixels");
+            var frame = FffData.Parse(jpeg.Fff);
             frame.Set(FffData.VISUAL, null);
             frame.Set(FffData.FUSION, null);
-            jpeg.Blocks[JpegFile.FffBlock] = frame.ToArray();
+            jpeg.Fff = frame.ToArray();
             var result = new MemoryStream();
             jpeg.Write(result);
             result.Position = 0;

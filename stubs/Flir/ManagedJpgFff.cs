@@ -15,8 +15,7 @@ namespace Flir.Cronos.IR.Formats
         public override void Open(Stream stream, bool upsample)
         {
             Jpeg = JpegFile.Read(ReadAll(stream));
-            Jpeg.Blocks.TryGetValue(JpegFile.FffBlock, out var fff);
-            Open(fff, upsample);
+            Open(Jpeg.Fff, upsample);
         }
 
         public void OpenFromFff(byte[] fff, bool upsample)
@@ -30,7 +29,7 @@ namespace Flir.Cronos.IR.Formats
         /// </summary>
         public void Save(Stream stream, byte[] jpg)
         {
-            Jpeg.Blocks[JpegFile.FffBlock] = GetFormattedFff() ?? throw new InvalidOperationException("No FFF data loaded");
+            Jpeg.Fff = GetFormattedFff() ?? throw new InvalidOperationException("No FFF data loaded");
             Jpeg.Image = JpegFile.Read(jpg).Image;
             Jpeg.Write(stream);
         }
@@ -80,7 +79,7 @@ namespace Flir.Cronos.IR.Formats
         /// </summary>
         public void CreateExif()
         {
-            var frame = Current ?? throw new InvalidOperationException("No FFF data loaded");
+            var frame = Shown;
             var tiff = new Tiff();
             tiff[Tiff.Make] = "FLIR Systems";
             var calib = frame.Get(FffData.CALIB_INFO);

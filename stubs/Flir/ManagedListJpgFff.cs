@@ -46,11 +46,8 @@ namespace Flir.Cronos.IR.Formats
 
         static bool IsImage(byte[] image)
         {
-            if (image.Length < 2 || image[0] != 0xFF || image[1] != 0xD8)
-            {
-                return FffData.Read(image) != null;
-            }
-            return JpegFile.Read(image).Blocks.TryGetValue(JpegFile.FffBlock, out var fff) && FffData.Read(fff) != null;
+            bool jpeg = image.Length >= 2 && image[0] == 0xFF && image[1] == 0xD8;
+            return FffData.Read(jpeg ? JpegFile.Read(image).Fff : image) != null;
         }
 
         public void Dispose()

@@ -44,25 +44,18 @@ namespace Flir.Cronos.IR.Formats
         /// </summary>
         public ImageResults GetStats()
         {
-            var frame = Current ?? throw new InvalidOperationException("No FFF data loaded");
-            var stats = Statistics(Area(new Rectangle(0, 0, frame.Width, frame.Height), (x, y) => true), null, null);
+            var frame = Shown;
+            var stats = Statistics(frame, Pixels(new Rectangle(0, 0, frame.Width, frame.Height)), null, null);
             return new ImageResults { ImageMin = stats.Min, ImageMax = stats.Max, ImageAvg = stats.Avg, DateTime = SelectedTime };
         }
 
-        DateTime SelectedTime
-        {
-            get
-            {
-                var time = frames[selectedIndex].Get(FffData.TIME);
-                return DateTimeOffset.FromUnixTimeMilliseconds(time == null ? 0 : BitConverter.ToInt64(time, 0)).DateTime;
-            }
-        }
+        DateTime SelectedTime => DateTimeOffset.FromUnixTimeMilliseconds(UnixTimeInMilli(frames[selectedIndex])).DateTime;
 
         StatisticsValues Stats(IEnumerable<Point> pixels)
         {
-            var frame = Current ?? throw new InvalidOperationException("No FFF data loaded");
+            var frame = Shown;
             var inside = pixels.Where(p => p.X >= 0 && p.Y >= 0 && p.X < frame.Width && p.Y < frame.Height).Distinct().ToList();
-            return inside.Count == 0 ? null : Statistics(inside, null, null);
+            return inside.Count == 0 ? null : Statistics(frame, inside, null, null);
         }
 
         StatisticsValues Difference(MeasurementDelta delta)
@@ -84,7 +77,7 @@ namespace Flir.Cronos.IR.Formats
                 case MeasurementSpot spot:
                     return new[] { spot.Point };
                 case MeasurementRectangle box:
-                    return Area(box.Rectangle, (x, y) => true);
+                    return Pixels(box.Rectangle);
                 case MeasurementEllipse ellipse:
                     var r = ellipse.Rectangle;
                     return Area(r, (x, y) => Math.Pow((x - r.X) / r.Width * 2 - 1, 2) + Math.Pow((y - r.Y) / r.Height * 2 - 1, 2) <= 1);
@@ -107,9 +100,7 @@ namespace Flir.Cronos.IR.Formats
         /// </summary>
         static IEnumerable<Point> Area(Rectangle bounds, Func<double, double, bool> inside)
         {
-            return Enumerable.Range(bounds.Top, Math.Max(0, bounds.Height))
-                             .SelectMany(y => Enumerable.Range(bounds.Left, Math.Max(0, bounds.Width)).Select(x => new Point(x, y)))
-                             .Where(q => inside(q.X + 0.5, q.Y + 0.5));
+            return Pixels(bounds).Where(q => inside(q.X + 0.5, q.Y + 0.5));
         }
 
         static IEnumerable<Point> Line(Point a, Point b)

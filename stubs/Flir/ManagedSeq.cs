@@ -25,14 +25,7 @@ namespace Flir.Cronos.IR.Formats
         {
             source = stream;
             start = stream.Position;
-            var data = ReadAll(stream);
-            frames = new List<FffData>();
-            int pos = 0;
-            for (var frame = FffData.Read(data); frame != null; frame = FffData.Read(data, pos))
-            {
-                frames.Add(frame);
-                pos += frame.Length;
-            }
+            frames = FffData.ReadSequence(ReadAll(stream));
             selectedIndex = 0;
             Open(frames.FirstOrDefault()?.ToArray(), upsample);
         }
@@ -128,7 +121,13 @@ namespace Flir.Cronos.IR.Formats
         /// </summary>
         public long[] GetUnixTimestampsInMilli()
         {
-            return frames.Select(f => f.Get(FffData.TIME)).Select(t => t == null ? 0 : BitConverter.ToInt64(t, 0)).ToArray();
+            return frames.Select(UnixTimeInMilli).ToArray();
+        }
+
+        static long UnixTimeInMilli(FffData frame)
+        {
+            var time = frame.Get(FffData.TIME);
+            return time == null ? 0 : BitConverter.ToInt64(time, 0);
         }
 
         /// <summary>

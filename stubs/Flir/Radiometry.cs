@@ -17,7 +17,7 @@ namespace Flir.Cronos.IR.Formats
         /// <summary>
         ///     Object temperature t, computed with the parameters from, evaluated with the parameters to
         /// </summary>
-        internal static double Convert(double t, ThermalParameters from, ThermalParameters to)
+        static double Convert(double t, ThermalParameters from, ThermalParameters to)
         {
             double tauFrom = Tau(from), tauTo = Tau(to);
             double measured = tauFrom * (from.Emissivity * W(t) + (1 - from.Emissivity) * W(from.ReflectedTemperature)) + (1 - tauFrom) * W(from.AtmosphericTemperature);

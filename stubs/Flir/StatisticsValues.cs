@@ -4,7 +4,7 @@ using System.Drawing;
 namespace Flir.Cronos.IR.Formats
 {
     /// <summary>
-    ///     Statistics of a region in kelvin; Sum is null when no pixel was measured
+    ///     Statistics of a region in kelvin; Sum is null for the difference of a delta measurement
     /// </summary>
     public class StatisticsValues
     {

@@ -6,8 +6,8 @@
 //
 // Marshalling (.NET on Linux): a C# bool is a 4-byte int; string arguments are UTF-16 (char16_t*); a returned
 // string is a BSTR: malloc'ed 8-byte prefix (4 unused bytes, then the uint32 byte length), the UTF-16 text and
-// a 0 char16_t, returned as the address after the prefix (.NET frees it). Every call clears the SDK's last
-// error on entry and sets it when it fails; obronex_get_last_error gives "" when there is none.
+// a 0 char16_t, returned as the address after the prefix (.NET frees it). Every call that can fail clears the
+// SDK's last error on entry and sets it when it fails; obronex_get_last_error gives "" when there is none.
 //
 // THE SNAPSHOT FILE (.nlz) is this stand-in's own plain UTF-8 text:
 //   nlz: 1                      the first line, always
@@ -48,18 +48,18 @@
 // matrix stretched over the frame. Blended image: the video frame under the acoustic image by its alpha.
 // Zoom crops about the centre; the "without zoom" placements ignore it; scale factors: the video's is the
 // zoom, the acoustic image's the zoom times W / N (frame pixels per matrix cell). Cover image: the zoomed video
-// frame at time 0 resampled to the target size. Pixels are laid out as System.Drawing keeps them: rgb8 is B,G,R; rgbx8
-// B,G,R,255; the acoustic image B,G,R,A; the cover image's rows are padded to 4 bytes (no stride is passed).
-// Audio: spectrum = |DFT| / n of all samples zero-padded to a power of two; spectrogram = |DFT| / 256 of 256-
-// sample frames every 128 samples, data[row * width + column], row = frequency bin; autocorrelation over lags
-// 0..n-1, divided by lag 0; real cepstrum (inverse DFT of log |DFT|); auralized audio: the samples of a time
-// range scaled to peak 1. Mechanical: crest factor (peak / RMS) and kurtosis (m4 / m2^2) of the 0.5 s before
-// the analysis position; a potential fault when the kurtosis is over 3, a Gaussian noise's. PD pattern: phase
-// (degrees of mains_hz) and size of every peak over 3 RMS up to the given time. Leak: detected when
-// leak_size_lpmin > 0 and the max SPL reaches threshold_db (the size reads 0 otherwise); cfm = l/min /
-// 28.316847; standard l/s at T = l/min / 60 * 273.15 / (273.15 + T in C); densities M / 22.414 kg/m3 (0 C,
-// 1 atm), another gas's flow through the same leak scaled by sqrt(density ratio); kg per annum, and the costs
-// per year: 8760 hours, or hours/24 * days/7 * weeks/52 * 8760 when scaled by utilization.
+// frame at time 0 resampled to the target size. Pixels are laid out as System.Drawing keeps them: rgb8 is B,G,R;
+// rgbx8 B,G,R,255; the acoustic image B,G,R,A; the cover image's rows are padded to 4 bytes (no stride is passed).
+// Audio: spectrum = |DFT| / n of all n samples zero-padded to a power of two P, bins 0..P/2; spectrogram = |DFT| /
+// 256 of 256-sample frames every 128 samples, data[row * width + column], row = frequency bin; autocorrelation
+// over lags 0..n-1, divided by lag 0; real cepstrum (inverse DFT of log |DFT|), its first P/2 values; auralized
+// audio: the samples of a time range scaled to peak 1. Mechanical: crest factor (peak / RMS) and kurtosis
+// (m4 / m2^2) of the 0.5 s before the analysis position; a potential fault when the kurtosis is over 3, a Gaussian
+// noise's. PD pattern: phase (degrees of mains_hz) and size of every peak over 3 RMS up to the given time. Leak:
+// detected when leak_size_lpmin > 0 and the max SPL reaches threshold_db (the size reads 0 otherwise); cfm =
+// l/min / 28.316847; standard l/s at T = l/min / 60 * 273.15 / (273.15 + T in C); densities M / 22.414 kg/m3
+// (0 C, 1 atm), another gas's flow through the same leak scaled by sqrt(density ratio); kg per annum, and the
+// costs per year: 8760 hours, or hours/24 * days/7 * weeks/52 * 8760 when scaled by utilization.
 //
 // THE HANDHELD CAMERA is the folder named by the environment variable OBRONEX_CAMERA_DIR. Its scene.nlz is
 // what the camera sees; every other *.nlz file there is a snapshot in the camera's memory. TakeSnapshot stores
@@ -252,12 +252,12 @@ struct Session {
 };
 
 template <class R, class F> R guard(void* sdk, R fallback, F body) {
-  auto* k = static_cast<Sdk*>(sdk);
-  if (k) k->error.clear();
+  std::string& error = static_cast<Sdk*>(sdk)->error;
+  error.clear();
   try {
     return body();
   } catch (const std::exception& e) {
-    if (k) k->error = e.what();
+    error = e.what();
     return fallback;
   }
 }
@@ -281,10 +281,19 @@ Pairs::iterator find(Pairs& list, const std::string& key) {
   return std::find_if(list.begin(), list.end(), [&](auto& e) { return e.first == key; });
 }
 
-Pairs::iterator blob(Snapshot& s, const char16_t* key) {
-  auto i = find(s.blobs, utf8(key));
-  if (i == s.blobs.end()) throw Error("no vendor blob '" + utf8(key) + "'");
+Pairs::iterator entry(Pairs& list, const std::string& key, const char* what) {
+  auto i = find(list, key);
+  if (i == list.end()) throw Error(std::string("no ") + what + " '" + key + "'");
   return i;
+}
+
+Pairs::iterator blob(Snapshot& s, const char16_t* key) { return entry(s.blobs, utf8(key), "vendor blob"); }
+
+// Sets the value of `key`, appending it when it is new.
+void put(Pairs& list, const std::string& key, const std::string& value) {
+  auto i = find(list, key);
+  if (i == list.end()) list.emplace_back(key, value);
+  else i->second = value;
 }
 
 void fft(std::vector<Complex>& a, bool inverse) {
@@ -567,6 +576,8 @@ void pd_pattern(Snapshot& s, uint64_t t) {
 
 double density(int gas) { return MOLAR_MASS[gas] / 22.414; }
 
+int gas_type(const Snapshot& s) { return s.pick(GASES, "gas_type"); }
+
 int gas_arg(int gas) {
   if (gas < 0 || gas >= int(std::size(GASES))) throw Error("unknown gas type " + std::to_string(gas));
   return gas;
@@ -585,8 +596,12 @@ double hours(const Snapshot& s, int by_utilization) {
 
 // Cubic metres per year of `gas` through the snapshot's leak.
 double m3_per_year(const Snapshot& s, uint64_t t, int gas, int by_utilization) {
-  double flow = leak_lpmin(s, t) * std::sqrt(density(s.pick(GASES, "gas_type")) / density(gas_arg(gas)));
+  double flow = leak_lpmin(s, t) * std::sqrt(density(gas_type(s)) / density(gas_arg(gas)));
   return flow / 1000 * 60 * hours(s, by_utilization);
+}
+
+double kg_per_year(const Snapshot& s, uint64_t t, int gas, int by_utilization) {
+  return m3_per_year(s, t, gas, by_utilization) * density(gas);
 }
 
 double standard_lps(const Snapshot& s, uint64_t t, double celsius) {
@@ -617,7 +632,7 @@ double standard_lps(const Snapshot& s, uint64_t t, double celsius) {
 
 EXPORT Ptr obronex_create() { return new Sdk; }
 EXPORT void obronex_destroy(void* k) { delete static_cast<Sdk*>(k); }
-EXPORT Text obronex_get_last_error(void* k) { return bstr(k ? static_cast<Sdk*>(k)->error : "no SDK"); }
+EXPORT Text obronex_get_last_error(void* k) { return bstr(static_cast<Sdk*>(k)->error); }
 
 EXPORT int obronex_load_snapshot(void* k, const char16_t* file, Ptr* out) {
   *out = guard(k, Ptr(nullptr), [&] { return Ptr(new Snapshot(parse(read_file(utf8(file))))); });
@@ -694,19 +709,10 @@ EXPORT Text nl_snapshot_user_input_value(void* k, void* p, uint64_t i) {
 }
 
 EXPORT void nl_snapshot_update_user_input(void* k, void* p, const char16_t* name, const char16_t* value) {
-  guard(k, 0, [&] {
-    Snapshot& s = snap(p);
-    auto i = find(s.inputs, utf8(name));
-    if (i == s.inputs.end()) s.inputs.emplace_back(utf8(name), utf8(value));
-    else i->second = utf8(value);
-    return 0;
-  });
+  guard(k, 0, [&] { put(snap(p).inputs, utf8(name), utf8(value)); return 0; });
 }
 
-SET(nl_snapshot_delete_user_input, const char16_t*,
-    auto i = find(s.inputs, utf8(v));
-    if (i == s.inputs.end()) throw Error("no user input '" + utf8(v) + "'");
-    s.inputs.erase(i))
+SET(nl_snapshot_delete_user_input, const char16_t*, s.inputs.erase(entry(s.inputs, utf8(v), "user input")))
 
 GET(uint64_t, nl_snapshot_num_vendor_blobs, 0, s.blobs.size())
 
@@ -729,11 +735,7 @@ EXPORT int nl_snapshot_vendor_blob_read(void* k, void* p, const char16_t* key, v
 
 EXPORT int nl_snapshot_vendor_blob_write(void* k, void* p, const char16_t* key, size_t size, const void* buffer) {
   return guard(k, 0, [&] {
-    Snapshot& s = snap(p);
-    std::string bytes(static_cast<const char*>(buffer), size);
-    auto i = find(s.blobs, utf8(key));
-    if (i == s.blobs.end()) s.blobs.emplace_back(utf8(key), bytes);
-    else i->second = bytes;
+    put(snap(p).blobs, utf8(key), std::string(static_cast<const char*>(buffer), size));
     return 1;
   });
 }
@@ -855,7 +857,7 @@ AXIS(nl_snapshot_cepstrum_time_for_index_s, double(i) / s.audio_rate)
 GET_AT(int, nl_snapshot_leak_detected, 0, leak_detected(s, t))
 GET_AT(float, nl_snapshot_leak_size_lpmin, 0, leak_lpmin(s, t))
 GET_AT(float, nl_snapshot_leak_size_cfm, 0, leak_lpmin(s, t) / 28.316847)
-GET_AT(float, nl_snapshot_leak_size_kga, 0, leak_lpmin(s, t) / 1000 * density(s.pick(GASES, "gas_type")) * 60 * 8760)
+GET_AT(float, nl_snapshot_leak_size_kga, 0, kg_per_year(s, t, gas_type(s), 0))
 
 EXPORT float nl_snapshot_leak_size_gs_c(void* k, void* p, float celsius, uint64_t t) {
   return guard(k, 0.f, [&] { return float(standard_lps(snap(p), t, celsius)); });
@@ -876,19 +878,19 @@ EXPORT float nl_snapshot_leak_cost_energy(void* k, void* p, float energy_cost, f
 EXPORT float nl_snapshot_leak_cost_volume(void* k, void* p, float volume_cost, uint64_t t, int scale) {
   return guard(k, 0.f, [&] {
     Snapshot& s = snap(p);
-    return float(m3_per_year(s, t, s.pick(GASES, "gas_type"), scale) * volume_cost);
+    return float(m3_per_year(s, t, gas_type(s), scale) * volume_cost);
   });
 }
 
 EXPORT float nl_snapshot_gas_leak_cost_mass(void* k, void* p, int gas, float cost_per_kg, uint64_t t, int scale) {
-  return guard(k, 0.f, [&] { return float(m3_per_year(snap(p), t, gas, scale) * density(gas) * cost_per_kg); });
+  return guard(k, 0.f, [&] { return float(kg_per_year(snap(p), t, gas, scale) * cost_per_kg); });
 }
 
 EXPORT float nl_snapshot_gas_leak_cost_volume(void* k, void* p, int gas, float cost_per_m3, uint64_t t, int scale) {
   return guard(k, 0.f, [&] { return float(m3_per_year(snap(p), t, gas, scale) * cost_per_m3); });
 }
 
-GET(int, nl_snapshot_get_gas_type, -1, s.pick(GASES, "gas_type"))
+GET(int, nl_snapshot_get_gas_type, -1, gas_type(s))
 SET(nl_snapshot_set_gas_type, int, s.meta["gas_type"] = GASES[gas_arg(v)])
 TEXT(nl_snapshot_get_allowed_gas_types, "allowed_gas_types")
 TEXT(nl_snapshot_get_cost_mode, "cost_mode")
@@ -913,6 +915,7 @@ TEXT(nl_snapshot_pd_get_description, "pd_description")
 TEXT(nl_snapshot_pd_get_recommendation, "pd_recommendation")
 GET(uint64_t, nl_snapshot_available_locations_count, 0, s.locations.size())
 GET(uint64_t, nl_snapshot_pd_get_classification_count, 0, s.classes.size())
+
 EXPORT int nl_snapshot_pd_analysis_update_audio(void* k, void* p, uint64_t t) {
   return guard(k, 0, [&] { pd_pattern(snap(p), t); return 1; });
 }

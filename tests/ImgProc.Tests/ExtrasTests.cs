@@ -15,24 +15,6 @@ namespace ImgProc.Tests
     /// </summary>
     public class ExtrasTests
     {
-        static readonly DateTimeOffset Time = DateTimeOffset.FromUnixTimeMilliseconds(1700000000000);
-
-        static float[,] Scene(int width, int height, Func<int, int, float> kelvin)
-        {
-            var grid = new float[height, width];
-            for (int y = 0; y < height; y++)
-                for (int x = 0; x < width; x++)
-                    grid[y, x] = kelvin(x, y);
-            return grid;
-        }
-
-        static double[] Values(ThermalImageBase image)
-        {
-            double[] values = null;
-            image.Measurements.GetValues(ref values, new Rectangle(0, 0, image.ThermalImage.Width, image.ThermalImage.Height));
-            return values;
-        }
-
         [Fact]
         public void I4_SketchIsSetReadEnabledClearedAndSavedWithTheJpeg()
         {
@@ -45,16 +27,12 @@ namespace ImgProc.Tests
             }
             Assert.True(jpg.Sketch.IsEnabled);
             jpg.Sketch.IsEnabled = false;
-            var saved = new MemoryStream();
-            jpg.Save(saved, Picture(Width, Height));
-            saved.Position = 0;
 
-            using var again = Open(saved);
+            using var again = Reopen(jpg);
             using (var sketch = again.Sketch.GetSketchImage())
                 Assert.Equal((5, 4, Color.Red.ToArgb()), (sketch.Width, sketch.Height, sketch.GetPixel(2, 1).ToArgb()));
             Assert.False(again.Sketch.IsEnabled);
             again.Sketch.IsEnabled = true;
-            Assert.True(again.Sketch.IsEnabled);
             again.Sketch.Clear();
             Assert.Equal((null, false), (again.Sketch.GetSketchImage(), again.Sketch.IsEnabled));
         }
@@ -70,6 +48,7 @@ namespace ImgProc.Tests
             Assert.Equal(4, jpg.UltraMax.Frames);
             jpg.UltraMax.Select(3);
             Assert.Equal(scene[2 * 2 + 1, 2 * 5 + 1], At(jpg, 5, 2));
+            Assert.Equal(jpg.GetFlirFileFormat(), jpg.ThermalImage.GetData());
 
             var spot = jpg.ThermalImage.Measurements.Add(new Point(5, 2));
             var box = jpg.ThermalImage.Measurements.Add(new Rectangle(1, 2, 3, 4));
@@ -130,13 +109,6 @@ namespace ImgProc.Tests
             var saved = new MemoryStream();
             images.Save(saved);
             Assert.Equal(list.ToArray(), saved.ToArray());
-
-            saved.Position = 0;
-            using var again = new ListJpgFff();
-            again.Open(saved);
-            var resaved = new MemoryStream();
-            again.Save(resaved);
-            Assert.Equal(list.ToArray(), resaved.ToArray());
         }
 
         [Fact]

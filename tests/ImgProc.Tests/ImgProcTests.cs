@@ -56,19 +56,18 @@ namespace ImgProc.Tests
                 Assert.Equal((20, 10), (picture.Width, picture.Height));
 
             using var again = Open(saved);
-            double[] before = null, after = null;
-            jpg.Measurements.GetValues(ref before, new Rectangle(0, 0, Width, Height));
-            again.Measurements.GetValues(ref after, new Rectangle(0, 0, Width, Height));
-            Assert.Equal(before, after);
+            Assert.Equal(Values(jpg), Values(again));
             Assert.Equal("after repair", again.Exif.UserComment);
             Assert.Equal(("Cam T8", "<x:xmpmeta/>"), (again.Exif.Model, System.Text.Encoding.UTF8.GetString(again.XmpData)));
 
-            again.ExifData = null;
-            var bare = new MemoryStream();
-            again.Save(bare, Picture(8, 6));
-            bare.Position = 0;
-            using (var reopened = Open(bare))
-                Assert.Equal((null, "after repair"), (reopened.Exif.Model, reopened.Exif.UserComment));
+            // the EXIF block moves into a camera JPEG that has none
+            using (var bare = Open(new MemoryStream(Camera.Jpeg(null, Fff(Grid())))))
+            {
+                Assert.Null(bare.Exif);
+                bare.ExifData = again.ExifData;
+                using var moved = Reopen(bare);
+                Assert.Equal(("Cam T8", "SN4711"), (moved.Exif.Model, moved.Exif.SerialNumber));
+            }
 
             var overlay = new MemoryStream();
             using (var bitmap = new Bitmap(16, 12))
@@ -85,10 +84,7 @@ namespace ImgProc.Tests
             using var jpg = Open(Jpeg(Grid()));
             Assert.Equal(1, jpg.DisplaySettings.Zoom);
             jpg.SetFusion(new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 }, 64, 48, 2.5, 5, -7);
-            var saved = new MemoryStream();
-            jpg.Save(saved, Picture(8, 6));
-            saved.Position = 0;
-            using var again = Open(saved);
+            using var again = Reopen(jpg);
             Assert.Equal((2.5f, 5, -7), (again.DisplaySettings.Zoom, again.DisplaySettings.PanX, again.DisplaySettings.PanY));
         }
 
@@ -115,7 +111,7 @@ namespace ImgProc.Tests
             Assert.Equal(300 + 4 + 10 * 4, At(jpg, 2, 3));
 
             jpg.ResetCrop();
-            Assert.Equal((false, (Rectangle?)null, Width), (jpg.IsCropped, crop, jpg.ThermalImage.Width));
+            Assert.Equal((false, (Rectangle?)null, Width, 357.0), (jpg.IsCropped, crop, jpg.ThermalImage.Width, At(jpg, 7, 5)));
         }
 
         [Fact]
@@ -124,14 +120,16 @@ namespace ImgProc.Tests
             using var jpg = Open(Jpeg(Grid()));
             jpg.Parameters = new ImageParameters { NormOffset = 1.25 };
             jpg.SetApplicationData(new byte[] { 9, 8, 7 }, 42);
-            Assert.Equal(1.25, jpg.Parameters.NormOffset);
-            Assert.Equal(new byte[] { 9, 8, 7 }, jpg.GetApplicationData(42));
             Assert.Null(jpg.GetApplicationData(43));
-
+            // the image's FFF data carries them
+            using (var live = new LiveThermalImage())
+            {
+                Assert.True(live.Load(jpg.GetFlirFileFormat()));
+                Assert.Equal(1.25, live.Parameters.NormOffset);
+                Assert.Equal(new byte[] { 9, 8, 7 }, live.GetApplicationData(42));
+            }
             jpg.RemoveTags(new List<short> { 7 });
-            Assert.Null(jpg.GetApplicationData(42));
-            var frame = new FffFrame();
-            Assert.True(frame.Load(jpg.GetFlirFileFormat()));
+            Assert.Equal((null, 1.25), (jpg.GetApplicationData(42), jpg.Parameters.NormOffset));
 
             double min = 300, max = 300 + 7 + 50;
             Assert.Equal(min, jpg.GetValueFromPaletteIndex(0));
@@ -152,9 +150,8 @@ namespace ImgProc.Tests
             histogram.Changed += (s, e) => changes++;
             histogram.Count = 10;
             Assert.Equal((1, 10, 300.0, 357.0), (changes, histogram.Frequency.Length, histogram.Min, histogram.Max));
-            Assert.Equal(Width * Height, histogram.Frequency.Sum());
-            Assert.Equal(Width * Height, histogram.SampleCount);
-            Assert.Equal(6, histogram.Frequency[0]);
+            // buckets of 5.7 K: the first holds 300..305 K
+            Assert.Equal((Width * Height, Width * Height, 6), (histogram.Frequency.Sum(), histogram.SampleCount, histogram.Frequency[0]));
 
             histogram.SetFixedValues(310, 320);
             Assert.Equal((HistogramType.Fixed, 310.0, 320.0), (histogram.ScaleType, histogram.Min, histogram.Max));

@@ -1,41 +1,29 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
+using System.Linq;
 using System.IO;
 using ImgProc.FlirFileFormat;
 using Xunit;
 using static ImgProc.Tests.Samples;
-using static ImgProc.Tests.SequenceTests;
 
 namespace ImgProc.Tests
 {
     public class LiveTests
     {
-        static double[] Values(ThermalImageBase image)
-        {
-            double[] values = null;
-            image.Measurements.GetValues(ref values, new Rectangle(0, 0, Width, Height));
-            return values;
-        }
-
         [Fact]
         public void I14_CurrentFrameOfSequenceOrLiveImageBecomesAJpeg()
         {
-            using var seq = OpenSeq(RecorderTests.Record(Frame(0), Frame(1)));
+            using var seq = OpenSeq(Record(Frame(0), Frame(1)));
             seq.Next();
             using var live = new LiveThermalImage();
             Assert.True(live.Load(Frame(2)));
-            foreach (var (image, warm) in new (FffImage, int)[] { (seq, 100), (live, 200) })
+            foreach (var (image, k) in new (FffImage, int)[] { (seq, 1), (live, 2) })
             {
+                var frame = Grid(100 * k).Cast<float>().Select(t => (double)t);
                 using var jpg = image.GetImage();
-                Assert.Equal(Values(image), Values(jpg));
-                var saved = new MemoryStream();
-                using (var thumbnail = new Bitmap(Width, Height))
-                    jpg.Save(saved, thumbnail);
-                saved.Position = 0;
-                using var again = Open(saved);
-                Assert.Equal(Values(image), Values(again));
-                Assert.Equal(300 + warm, Values(again)[0]);
+                Assert.Equal(frame, Values(jpg));
+                using var again = Reopen(jpg);
+                Assert.Equal(frame, Values(again));
             }
         }
 

@@ -7,52 +7,46 @@ using ImgProc.FlirFileFormat;
 using ImgProc.Recorder;
 using Xunit;
 using static ImgProc.Tests.Samples;
-using static ImgProc.Tests.SequenceTests;
 
 namespace ImgProc.Tests
 {
     public class RecorderTests
     {
         /// <summary>
-        ///     A CSQ stream of the frames, recorded from its start, positioned at 0
+        ///     Pixel (3, 4) of each frame of the recorded sequence (343 + 100 k for Frame(k)); then shows the first frame
         /// </summary>
-        internal static MemoryStream Record(params byte[][] frames) => Record(r => Assert.All(frames, f => Assert.True(r.Add(f))));
-
-        static MemoryStream Record(Action<ThermalRecorder> add, ThermalRecorder recorder = null)
+        static double[] Recorded(SequenceThermalImage seq)
         {
-            var stream = new MemoryStream();
-            using (recorder ??= new ThermalRecorder())
-            {
-                recorder.Start(stream);
-                add(recorder);
-                recorder.Stop();
-            }
-            stream.Position = 0;
-            return stream;
+            var values = Enumerable.Range(0, seq.Count).Select(i => { seq.MoveTo(i); return At(seq, 3, 4); }).ToArray();
+            seq.First();
+            return values;
         }
 
-        static double[] Spots(SequenceThermalImage seq) => Enumerable.Range(0, seq.Count).Select(i => { seq.MoveTo(i); return At(seq, 3, 4); }).ToArray();
+        static ThermalRecorder Recorder(List<RecorderState> states)
+        {
+            var recorder = new ThermalRecorder();
+            recorder.StateChanged += (s, e) => states.Add(e.State);
+            return recorder;
+        }
 
         [Fact]
         public void I16_RecordsFramesThatOpenAsASequence()
         {
             var states = new List<RecorderState>();
-            var recorder = new ThermalRecorder();
-            recorder.StateChanged += (s, e) => states.Add(e.State);
+            var recorder = Recorder(states);
             var visual = new byte[] { 0xFF, 0xD8, 0x12, 0x34, 0x56, 0xFF, 0xD9 };
-            var stream = Record(r =>
+            var stream = Record(recorder, r =>
             {
                 Assert.True(r.Add(Frame(0), new ApplicationData(new byte[] { 7, 8 }, 42), visual, new FusionDataSettings { Width = 64, Height = 48, Zoom = 2.5, PanX = 5, PanY = -7 }));
                 Assert.True(r.Add(Frame(1)));
                 Assert.True(r.Add(Frame(2)));
-            }, recorder);
+            });
             Assert.Equal(new[] { RecorderState.Recording, RecorderState.Stopped }, states);
             Assert.Equal((3, 0), (recorder.FrameCounter, recorder.LostFrames));
             Assert.Equal(3, BitConverter.ToInt32(stream.ToArray(), 4));
 
             using var seq = OpenSeq(stream);
-            Assert.Equal(new double[] { 343, 443, 543 }, Spots(seq));
-            seq.First();
+            Assert.Equal(new[] { 343.0, 443, 543 }, Recorded(seq));
             Assert.Equal(new byte[] { 7, 8 }, seq.GetApplicationData(42));
             Assert.Contains(Convert.ToHexString(visual), Convert.ToHexString(seq.GetFlirFileFormat()));
             using var jpg = seq.GetImage();
@@ -66,18 +60,16 @@ namespace ImgProc.Tests
         public void I16_FramesWhilePausedAreNotWritten()
         {
             var states = new List<RecorderState>();
-            var recorder = new ThermalRecorder();
-            recorder.StateChanged += (s, e) => states.Add(e.State);
-            var stream = Record(r =>
+            var stream = Record(Recorder(states), r =>
             {
                 r.Add(Frame(0));
                 r.Pause();
                 Assert.False(r.Add(Frame(1)));
                 r.Resume();
                 r.Add(Frame(2));
-            }, recorder);
+            });
             Assert.Equal(new[] { RecorderState.Recording, RecorderState.Paused, RecorderState.Recording, RecorderState.Stopped }, states);
-            Assert.Equal(new double[] { 343, 543 }, Spots(OpenSeq(stream)));
+            Assert.Equal(new[] { 343.0, 543 }, Recorded(OpenSeq(stream)));
         }
 
         [Fact]
@@ -88,8 +80,7 @@ namespace ImgProc.Tests
             recorder.PrerecordingSettings.IsEnabled = true;
             for (int k = 0; k < 5; k++)
                 Assert.True(recorder.Add(Frame(k)));
-            var stream = Record(r => r.Add(Frame(5)), recorder);
-            Assert.Equal(new double[] { 643, 743, 843 }, Spots(OpenSeq(stream)));
+            Assert.Equal(new[] { 643.0, 743, 843 }, Recorded(OpenSeq(Record(recorder, r => r.Add(Frame(5))))));
         }
 
         [Fact]
@@ -97,23 +88,25 @@ namespace ImgProc.Tests
         {
             var recorder = new ThermalRecorder();
             recorder.TimelapseSettings.IsEnabled = true;
-            recorder.TimelapseSettings.Span = TimeSpan.FromMilliseconds(250);
-            var stream = Record(r =>
+            recorder.TimelapseSettings.Span = TimeSpan.FromMilliseconds(200);
+            var frames = Enumerable.Range(0, 3).Select(Frame).ToArray();
+            var stream = Record(recorder, r =>
             {
-                Assert.True(r.Add(Frame(0)));
-                Assert.False(r.Add(Frame(1)));
-                System.Threading.Thread.Sleep(300);
-                Assert.True(r.Add(Frame(2)));
-            }, recorder);
-            Assert.Equal(new double[] { 343, 543 }, Spots(OpenSeq(stream)));
+                Assert.True(r.Add(frames[0]));
+                Assert.False(r.Add(frames[1]));
+                System.Threading.Thread.Sleep(250);
+                Assert.True(r.Add(frames[2]));
+            });
+            Assert.Equal(new[] { 343.0, 543 }, Recorded(OpenSeq(stream)));
         }
 
         [Fact]
-        public void I16_BadFramesAreLostAndFailedSavesReported()
+        public void I16_LostFramesAndFailedSavesAreCountedAndReported()
         {
             var errors = new List<string>();
             var recorder = new ThermalRecorder();
             recorder.RecordingError += (s, e) => errors.Add(e.Name);
+            // room for one frame only: the second one fails to save
             var small = new MemoryStream(new byte[Frame(0).Length + 10]);
             recorder.Start(small);
             Assert.False(recorder.Add(new byte[] { 1, 2, 3 }));
@@ -123,6 +116,12 @@ namespace ImgProc.Tests
             Assert.Equal((1, 1, "Save frame"), (recorder.FrameCounter, recorder.LostFrames, Assert.Single(errors)));
             recorder.Close();
             Assert.False(small.CanRead);
+
+            // no free buffer: the buffers are set up again (a prerecording change) with none
+            recorder.FramesInBuffer = 0;
+            recorder.PrerecordingSettings.Frames = 0;
+            Record(recorder, r => Assert.False(r.Add(Frame(0))));
+            Assert.Equal((0, 1), (recorder.FrameCounter, recorder.LostFrames));
         }
     }
 }

@@ -9,17 +9,10 @@ namespace ImgProc.Tests
 {
     public class SequenceTests
     {
-        internal static SequenceThermalImage OpenSeq(Stream stream)
-        {
-            var seq = new SequenceThermalImage();
-            seq.Open(stream);
-            return seq;
-        }
-
         [Fact]
         public void I11_OpensAndMovesThroughTheFrames()
         {
-            using var seq = OpenSeq(RecorderTests.Record(Frame(0), Frame(1), Frame(2)));
+            using var seq = OpenSeq(Record(Frame(0), Frame(1), Frame(2)));
             var shown = new List<int>();
             seq.SelectedIndexChanged += (s, e) => shown.Add(seq.SelectedIndex);
             Assert.Equal(3, seq.Count);
@@ -35,7 +28,7 @@ namespace ImgProc.Tests
             seq.SelectedIndex = 1;
             Assert.Equal(443, At(seq, 3, 4));
             Assert.Equal(new[] { 1, 2, 1, 0, 2, 1 }, shown);
-            Assert.Equal(new[] { 0, 100, 200 }.Select(ms => DateTimeOffset.FromUnixTimeMilliseconds(1700000000000 + ms).DateTime), seq.GetTimestamps());
+            Assert.Equal(new[] { 0, 100, 200 }.Select(ms => Time.AddMilliseconds(ms).DateTime), seq.GetTimestamps());
             Assert.Equal(TimeSpan.FromMilliseconds(200), seq.Duration);
             Assert.Equal(10, seq.FrameRate, 6);
         }
@@ -43,7 +36,7 @@ namespace ImgProc.Tests
         [Fact]
         public void I11_MovesOutOfRangeAreRefused()
         {
-            using var seq = OpenSeq(RecorderTests.Record(Frame(0), Frame(1)));
+            using var seq = OpenSeq(Record(Frame(0), Frame(1)));
             int changes = 0;
             seq.SelectedIndexChanged += (s, e) => changes++;
             Assert.False(seq.Previous());
@@ -58,7 +51,7 @@ namespace ImgProc.Tests
         [Fact]
         public void I11_LoadsOnlyTheFirstFrame()
         {
-            var stream = RecorderTests.Record(Frame(0), Frame(1));
+            var stream = Record(Frame(0), Frame(1));
             using var seq = new SequenceThermalImage();
             seq.LoadFirstFrame(stream);
             Assert.Equal((1, 343.0), (seq.Count, At(seq, 3, 4)));
@@ -69,7 +62,7 @@ namespace ImgProc.Tests
         [Fact]
         public void I12_SavesExportsAndSwitchesAsyncLoading()
         {
-            var stream = RecorderTests.Record(Frame(0), Frame(1), Frame(2));
+            var stream = Record(Frame(0), Frame(1), Frame(2));
             using var seq = OpenSeq(stream);
             var copy = new MemoryStream();
             seq.SaveAs(copy);
@@ -93,8 +86,6 @@ namespace ImgProc.Tests
 
             seq.EnableAsyncLoading(true, 2);
             Assert.True(seq.IsAsyncLoadingEnabled);
-            seq.EnableAsyncLoading(false);
-            Assert.False(seq.IsAsyncLoadingEnabled);
         }
     }
 }

@@ -38,13 +38,10 @@ namespace ImgProc
             get { return Frequency?.Sum() ?? 0; }
         }
 
-        internal double FixedMin { get; private set; }
-        internal double FixedMax { get; private set; }
-
         public void SetFixedValues(double min, double max)
         {
-            FixedMin = min;
-            FixedMax = max;
+            Min = min;
+            Max = max;
             ScaleType = HistogramType.Fixed;
             actionUpdateHistogram?.Invoke();
         }

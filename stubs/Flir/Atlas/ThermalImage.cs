@@ -1,6 +1,5 @@
 // Stands in for FLIR's Atlas/Cronos .NET SDK, written from the calls in 001_ImgProc.
 using System;
-using System.IO;
 using System.Threading;
 using Flir.Atlas.Image.Measurements;
 using Flir.Cronos.IR.Formats;
@@ -40,11 +39,9 @@ namespace Flir.Atlas.Image
         public Fusion Fusion => Format.Frame?.Get(FffData.FUSION) == null ? null : new Fusion(Format);
 
         /// <summary>
-        ///     Keeps FireChanged from raising Changed
+        ///     Set by ImgProc while it loads a frame; nothing in ImgProc listens for the image's changes (FireChanged)
         /// </summary>
         public bool IsSilent { get; set; }
-
-        public event EventHandler Changed;
 
         /// <summary>
         ///     Starts an empty image of the format named by formatId ("guid;IR;FFF")
@@ -72,7 +69,7 @@ namespace Flir.Atlas.Image
 
         public void Load(byte[] fff, ImageLoadParameters parameters = ImageLoadParameters.All)
         {
-            next = Read(fff);
+            next = FffData.Parse(fff);
         }
 
         public void InternalLoadData(byte[] fff)
@@ -89,12 +86,11 @@ namespace Flir.Atlas.Image
             }
         }
 
+        /// <summary>
+        ///     Nothing in ImgProc listens for the image's changes: there is nothing to tell
+        /// </summary>
         public void FireChanged()
         {
-            if (!IsSilent)
-            {
-                Changed?.Invoke(this, EventArgs.Empty);
-            }
         }
 
         /// <summary>
@@ -107,13 +103,8 @@ namespace Flir.Atlas.Image
 
         internal void Open(byte[] fff)
         {
-            Format.Load(Read(fff));
+            Format.Load(FffData.Parse(fff));
             next = null;
-        }
-
-        static FffData Read(byte[] fff)
-        {
-            return (fff == null ? null : FffData.Read(fff)) ?? throw new InvalidDataException("No FFF frame with pixels");
         }
 
         public void Dispose()

@@ -39,7 +39,7 @@ namespace ImgProc.FlirFileFormat
     */
     public class FffFrame : IDisposable
     {
-        const ushort ObjectPar = 2, CalibInfo = 3, Visual = 5, Fusion = 6, AppData = 7, Spot = 8;
+        const ushort Pixels = 1, ObjectPar = 2, CalibInfo = 3, Visual = 5, Fusion = 6, AppData = 7, Spot = 8;
 
         readonly List<KeyValuePair<ushort, byte[]>> records = new List<KeyValuePair<ushort, byte[]>>();
 
@@ -79,7 +79,7 @@ namespace ImgProc.FlirFileFormat
             {
                 records.Clear();
             }
-            return records.Any(r => r.Key == 1);
+            return records.Any(r => r.Key == Pixels);
         }
 
         public void Save(Stream stream)

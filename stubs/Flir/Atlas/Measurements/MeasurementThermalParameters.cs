@@ -2,9 +2,10 @@
 namespace Flir.Atlas.Image.Measurements
 {
     /// <summary>
-    ///     Object parameters of a shape, used instead of the image's when UseCustomObjectParameters is set
+    ///     Whether a shape keeps object parameters of its own: ImgProc's time-temperature plot does not recompute such a
+    ///     shape when the image's parameters change. The stand-in measures every shape with the image's parameters.
     /// </summary>
-    public class MeasurementThermalParameters : ThermalParameters
+    public class MeasurementThermalParameters
     {
         public bool UseCustomObjectParameters { get; set; }
     }

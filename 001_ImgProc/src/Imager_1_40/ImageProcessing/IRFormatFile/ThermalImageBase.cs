@@ -326,8 +326,8 @@ namespace ImgProc
                         ThermalImage.EnterLock();
                         try
                         {
-                            double max = this.histogram.ScaleType == HistogramType.Fixed ? this.histogram.FixedMax : 0;
-                            double min = this.histogram.ScaleType == HistogramType.Fixed ? this.histogram.FixedMin : 0;
+                            double max = this.histogram.ScaleType == HistogramType.Fixed ? this.histogram.Max : 0;
+                            double min = this.histogram.ScaleType == HistogramType.Fixed ? this.histogram.Min : 0;
                             int[] histogram = this.FffBase.GetHistogram(ref min, ref max, this.histogram.Count);
 
                             if (histogram != null)
