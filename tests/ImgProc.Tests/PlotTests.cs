@@ -133,6 +133,10 @@ namespace ImgProc.Tests
             seq.ResetCrop();
             w.Settle();
             Assert.Equal(whole, Values(plot.ImageMeasurements));
+
+            // disposing the watched sequence closes the plot and ends its worker
+            seq.Dispose();
+            Assert.Equal(PlotState.Suspended, plot.State);
         }
     }
 }

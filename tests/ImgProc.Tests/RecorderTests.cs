@@ -57,6 +57,22 @@ namespace ImgProc.Tests
         }
 
         [Fact]
+        public void I16_AReusedBufferKeepsNoEarlierVisual()
+        {
+            var stream = Record(new ThermalRecorder(), r =>
+            {
+                Assert.True(r.Add(Frame(0), null, new byte[] { 0xFF, 0xD8, 0xAB, 0xFF, 0xD9 }));
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => r.FrameCounter == 1, 5000));
+                // the last of these takes the first frame's buffer again
+                for (int k = 1; k <= r.FramesInBuffer; k++)
+                    Assert.True(r.Add(Frame(k)));
+            });
+            using var seq = OpenSeq(stream);
+            seq.End();
+            Assert.DoesNotContain("FFD8AB", Convert.ToHexString(seq.GetFlirFileFormat()));
+        }
+
+        [Fact]
         public void I16_FramesWhilePausedAreNotWritten()
         {
             var states = new List<RecorderState>();

@@ -9,7 +9,7 @@ namespace ImgProc.FlirFileFormat
 
         public void Set(byte[] data)
         {
-            Data = (byte[])data.Clone();
+            Data = (byte[])data?.Clone();
         }
     }
 }

@@ -489,10 +489,7 @@ namespace ImgProc.Recorder
                 {
                     if (container.FffImage.Load(fff))
                     {
-                        if (visual != null)
-                        {
-                            container.Visual.Set(visual);
-                        }
+                        container.Visual.Set(visual);
 
                         if(applicationData != null)
                         {

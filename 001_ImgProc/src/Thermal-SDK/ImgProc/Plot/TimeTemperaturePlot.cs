@@ -59,6 +59,7 @@ namespace ImgProc.Plot
 
         internal void Close()
         {
+            Stop();
             plotSequenceFile.SequenceToMonitor.ThermalImage.ThermalParameters.ImageParametersChanged -= ThermalParameters_ImageParametersChanged;
             plotSequenceFile.SequenceToMonitor.ThermalImage.Measurements.Changed -= Measurements_Changed;
             plotSequenceFile.SequenceToMonitor.ThermalImage.Measurements.Removed -= Measurements_Removed;
