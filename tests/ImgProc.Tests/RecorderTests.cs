@@ -76,7 +76,10 @@ namespace ImgProc.Tests
         public void I16_FramesWhilePausedAreNotWritten()
         {
             var states = new List<RecorderState>();
-            var stream = Record(Recorder(states), r =>
+            var recorder = Recorder(states);
+            // pre-recording fills the buffer while stopped, not while paused
+            recorder.PrerecordingSettings.IsEnabled = true;
+            var stream = Record(recorder, r =>
             {
                 r.Add(Frame(0));
                 r.Pause();

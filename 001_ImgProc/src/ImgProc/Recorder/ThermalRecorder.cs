@@ -528,7 +528,7 @@ namespace ImgProc.Recorder
 
         private bool IsReady()
         {
-            if (State != RecorderState.Recording && !PrerecordingSettings.IsEnabled)
+            if (State != RecorderState.Recording && !(PrerecordingSettings.IsEnabled && State == RecorderState.Stopped))
             {
                 return false;
             }
