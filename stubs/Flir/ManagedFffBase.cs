@@ -70,6 +70,11 @@ namespace Flir.Cronos.IR.Formats
 
         public void SetIFormat(IRFormat format)
         {
+            if (Format != null && Format.Fff != this)
+            {
+                // started from another view (StartFrom): its thermal parameters carry over
+                format.ThermalParameters.Values = Format.ThermalParameters.Values;
+            }
             Format = format;
             format.Fff = this;
         }
@@ -140,6 +145,17 @@ namespace Flir.Cronos.IR.Formats
         public float GetRotation()
         {
             return quarterTurns * 90;
+        }
+
+        /// <summary>
+        ///     Starts from other's view: its rotation, its crop and, through its IRFormat until SetIFormat links this
+        ///     one's own, its thermal parameters
+        /// </summary>
+        private protected void StartFrom(ManagedFffBase other)
+        {
+            quarterTurns = other.quarterTurns;
+            crop = other.crop;
+            Format = other.Format;
         }
 
         public void Rotate(float angle)
@@ -379,12 +395,14 @@ namespace Flir.Cronos.IR.Formats
         public void SetImageParams(ImageParams imageParams)
         {
             Original.Set(FffData.IMAGE_PARAMS, BitConverter.GetBytes(imageParams.NormOffset));
+            Edited(Original);
         }
 
         public void SetApplicationData(byte[] data, short identifier)
         {
             Original.Records.RemoveAll(r => r.Key == FffData.APPDATA && BitConverter.ToInt16(r.Value, 0) == identifier);
             Original.Records.Add(new KeyValuePair<ushort, byte[]>(FffData.APPDATA, BitConverter.GetBytes(identifier).Concat(data).ToArray()));
+            Edited(Original);
         }
 
         public byte[] GetApplicationData(short identifier)
@@ -399,6 +417,7 @@ namespace Flir.Cronos.IR.Formats
                 throw new ArgumentException("The pixels can't be removed", nameof(tags));
             }
             Original.Records.RemoveAll(r => tags.Contains((short)r.Key));
+            Edited(Original);
         }
 
         public void SetFusion(byte[] jpg, int width, int height, double zoom, int panX, int panY)
@@ -406,6 +425,7 @@ namespace Flir.Cronos.IR.Formats
             Original.Set(FffData.VISUAL, jpg);
             Original.Set(FffData.FUSION, new[] { BitConverter.GetBytes(width), BitConverter.GetBytes(height), BitConverter.GetBytes(zoom),
                                                  BitConverter.GetBytes(panX), BitConverter.GetBytes(panY) }.SelectMany(b => b).ToArray());
+            Edited(Original);
         }
 
         /// <summary>
@@ -414,6 +434,14 @@ namespace Flir.Cronos.IR.Formats
         internal void SetFusionRecord(byte[] fusion)
         {
             Original.Set(FffData.FUSION, fusion);
+            Edited(Original);
+        }
+
+        /// <summary>
+        ///     Called when the records of the loaded frame have changed
+        /// </summary>
+        private protected virtual void Edited(FffData frame)
+        {
         }
 
         /// <summary>

@@ -24,6 +24,7 @@ namespace Flir.Cronos.IR.Formats
             start = source.start;
             frames = source.frames;
             selectedIndex = 0;
+            StartFrom(source);
             Open(frames.FirstOrDefault()?.ToArray(), upsample);
         }
 

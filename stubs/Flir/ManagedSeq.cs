@@ -131,6 +131,17 @@ namespace Flir.Cronos.IR.Formats
         }
 
         /// <summary>
+        ///     Keeps the changed records with the selected frame, its own pixels aside
+        /// </summary>
+        private protected override void Edited(FffData frame)
+        {
+            var kept = frames[selectedIndex].Clone();
+            var pixels = kept.Get(FffData.PIXELS);
+            kept.Records = frame.Records.Select(r => r.Key == FffData.PIXELS ? new KeyValuePair<ushort, byte[]>(r.Key, pixels) : r).ToList();
+            frames[selectedIndex] = kept;
+        }
+
+        /// <summary>
         ///     Writes the frames back where they were read from
         /// </summary>
         public void Save()

@@ -46,7 +46,9 @@ namespace ImgProc.Tests
             using var jpg = Open(new MemoryStream(Camera.Jpeg(null, frames)));
             Assert.True(jpg.IsUltraMax);
             Assert.Equal(4, jpg.UltraMax.Frames);
+            Assert.Equal(scene[0, 0], jpg.Histogram.Min);
             jpg.UltraMax.Select(3);
+            Assert.Equal((scene[1, 1], scene[2 * Height - 1, 2 * Width - 1]), (jpg.Histogram.Min, jpg.Histogram.Max));
             Assert.Equal(scene[2 * 2 + 1, 2 * 5 + 1], At(jpg, 5, 2));
             Assert.Equal(jpg.GetFlirFileFormat(), jpg.ThermalImage.GetData());
 

@@ -24,8 +24,10 @@ namespace ImgProc.Tests
             readonly AutoResetEvent idle = new AutoResetEvent(false);
             volatile bool isIdle;
 
-            public Watched()
+            /// <param name="before">What is done to the sequence before its plot is made</param>
+            public Watched(Action<SequenceThermalImage> before = null)
             {
+                before?.Invoke(Seq);
                 Seq.ThermalImage.Measurements.Add(new Point(3, 4));
                 Seq.ThermalImage.Measurements.Add(new Rectangle(1, 1, 3, 2));
                 Plot = Seq.PlotManager;
@@ -137,6 +139,11 @@ namespace ImgProc.Tests
             // disposing the watched sequence closes the plot and ends its worker
             seq.Dispose();
             Assert.Equal(PlotState.Suspended, plot.State);
+
+            // a plot made after the sequence was turned, cropped and given other parameters measures what it shows
+            using var late = new Watched(s => { s.Rotation = 90; s.SetCrop(new Rectangle(0, 1, 6, 6)); s.ThermalImage.ThermalParameters.Emissivity = 0.7; });
+            Assert.Equal(late.Expected(m => m.GetStatistics(new[] { new Point(3, 4) })), Values(late.Plot.MeasurementShapes[0].Measurements));
+            Assert.Equal(late.Expected(m => m.GetStatistics(new Rectangle(0, 0, 6, 6))), Values(late.Plot.ImageMeasurements));
         }
     }
 }

@@ -84,6 +84,22 @@ namespace ImgProc.Tests
             all.Position = 0;
             Assert.Equal(3, OpenSeq(all).Count);
 
+            // edits to a frame stay with it and are saved
+            seq.MoveTo(1);
+            seq.SetApplicationData(new byte[] { 9 }, 9);
+            seq.Parameters = new ImageParameters { NormOffset = 3.5 };
+            seq.MoveTo(2);
+            Assert.Null(seq.GetApplicationData(9));
+            seq.MoveTo(1);
+            Assert.Equal(new byte[] { 9 }, seq.GetApplicationData(9));
+            var edited = new MemoryStream();
+            seq.SaveAs(edited);
+            edited.Position = 0;
+            using var reopened = OpenSeq(edited);
+            reopened.MoveTo(1);
+            Assert.Equal(new byte[] { 9 }, reopened.GetApplicationData(9));
+            Assert.Equal((3.5, 443.0), (reopened.Parameters.NormOffset, At(reopened, 3, 4)));
+
             seq.EnableAsyncLoading(true, 2);
             Assert.True(seq.IsAsyncLoadingEnabled);
         }

@@ -94,6 +94,7 @@ namespace ImgProc
         internal void ReloadFff()
         {
             LoadFff();
+            UpdateHistogram();
         }
 
         public void SaveOverlay(System.IO.Stream stream, System.Drawing.Bitmap thumbnail)
