@@ -12,7 +12,7 @@ class Examples
     void GetMetadata()
     {
         SDK sdk = new SDK();
-        Snapshot snapshot = sdk.LoadSnapshot("snapshot.nlz");
+        using Snapshot snapshot = sdk.LoadSnapshot("snapshot.nlz");
 
         Console.WriteLine($"Created at: {snapshot.CreatedLocal}");
         Console.WriteLine($"Label: {snapshot.Label}");
@@ -23,9 +23,9 @@ class Examples
     void ExportAcousticImage()
     {
         SDK sdk = new SDK();
-        Snapshot snapshot = sdk.LoadSnapshot("snapshot.nlz");
+        using Snapshot snapshot = sdk.LoadSnapshot("snapshot.nlz");
 
-        System.Drawing.Image image = (System.Drawing.Image) snapshot.BlendedImageAtTime(TimeSpan.FromTicks(0));
+        using System.Drawing.Image image = (System.Drawing.Image) snapshot.BlendedImageAtTime(TimeSpan.FromTicks(0));
 
         image.Save("acousticImage.png");
     }
@@ -33,7 +33,7 @@ class Examples
     void CalculateMaxSPL()
     {
         SDK sdk = new SDK();
-        Snapshot snapshot = sdk.LoadSnapshot("snapshot.nlz");
+        using Snapshot snapshot = sdk.LoadSnapshot("snapshot.nlz");
 
         float splValue = snapshot.MaxSplValue(TimeSpan.FromTicks(0));
 
@@ -43,7 +43,7 @@ class Examples
     void CalculateLeakSize()
     {
         var sdk = new SDK();
-        var snapshot = sdk.LoadSnapshot("snapshot.nlz");
+        using var snapshot = sdk.LoadSnapshot("snapshot.nlz");
 
         var interval = snapshot.Duration;
 

@@ -32,6 +32,9 @@ namespace ImgProc.Tests
             using (var sketch = again.Sketch.GetSketchImage())
                 Assert.Equal((5, 4, Color.Red.ToArgb()), (sketch.Width, sketch.Height, sketch.GetPixel(2, 1).ToArgb()));
             Assert.False(again.Sketch.IsEnabled);
+            // another image opened on the same instance shows its own sketch
+            jpg.Open(Jpeg(Grid()));
+            Assert.Null(jpg.Sketch.GetSketchImage());
             again.Sketch.IsEnabled = true;
             again.Sketch.Clear();
             Assert.Equal((null, false), (again.Sketch.GetSketchImage(), again.Sketch.IsEnabled));

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Flir.Atlas.Image.Measurements;
 using ImgProc.Plot;
 using Xunit;
@@ -115,6 +116,17 @@ namespace ImgProc.Tests
             w.Settle();
             Assert.Equal(new double[] { 324, 345, 334.5, 424, 445, 434.5, 524, 545, 534.5 }, Values(plot.MeasurementShapes[1].Measurements));
 
+            // a subscribed delta follows its spot; the plot syncs its own copies, not the sequence's shapes
+            var delta = seq.ThermalImage.Measurements.Add(spot.Name, MeasurementValueType.Max, box.Name, MeasurementValueType.Min);
+            plot.Subscribe(delta);
+            var changed = new List<MeasurementShape>();
+            seq.ThermalImage.Measurements.Changed += (s, e) => changed.Add(e.MeasurementShape);
+            spot.Point = new Point(5, 1);
+            w.Settle();
+            Assert.Equal(new MeasurementShape[] { spot }, changed);
+            Assert.Equal(Enumerable.Repeat(315.0 - 324, 9), Values(plot.MeasurementShapes[2].Measurements));
+            seq.ThermalImage.Measurements.Remove(delta);
+
             seq.ThermalImage.ThermalParameters.Emissivity = 0.5;
             w.Settle();
             Assert.Equal(w.Expected(m => m.GetStatistics(new[] { spot.Point })), Values(plot.MeasurementShapes[0].Measurements));
@@ -144,6 +156,25 @@ namespace ImgProc.Tests
             using var late = new Watched(s => { s.Rotation = 90; s.SetCrop(new Rectangle(0, 1, 6, 6)); s.ThermalImage.ThermalParameters.Emissivity = 0.7; });
             Assert.Equal(late.Expected(m => m.GetStatistics(new[] { new Point(3, 4) })), Values(late.Plot.MeasurementShapes[0].Measurements));
             Assert.Equal(late.Expected(m => m.GetStatistics(new Rectangle(0, 0, 6, 6))), Values(late.Plot.ImageMeasurements));
+
+            // a subscription goes on while another thread holds the sequence's lock and adds a shape
+            var other = OpenSeq(Record(Frame(0)));
+            var first = other.ThermalImage.Measurements.Add(new Point(3, 4));
+            var otherPlot = other.PlotManager;
+            var locked = new ManualResetEventSlim();
+            var adding = Task.Factory.StartNew(() =>
+            {
+                other.ThermalImage.EnterLock();
+                locked.Set();
+                Thread.Sleep(200);
+                other.ThermalImage.Measurements.Add(new Point(1, 1));
+                other.ThermalImage.ExitLock();
+            }, TaskCreationOptions.LongRunning);
+            locked.Wait();
+            var subscribing = Task.Factory.StartNew(() => otherPlot.Subscribe(first), TaskCreationOptions.LongRunning);
+            Assert.True(Task.WaitAll(new[] { adding, subscribing }, 10000), "Subscribe and the shape's Added event wait on each other");
+            Assert.Equal(first.Identity, Assert.Single(otherPlot.MeasurementShapes).IdentityOriginal);
+            other.Dispose();
         }
     }
 }

@@ -141,6 +141,29 @@ namespace ImgProc.Tests
             recorder.PrerecordingSettings.Frames = 0;
             Record(recorder, r => Assert.False(r.Add(Frame(0))));
             Assert.Equal((0, 1), (recorder.FrameCounter, recorder.LostFrames));
+
+            // a larger buffer set before the start holds every frame while the stream is busy
+            var busy = new BusyStream();
+            using var larger = new ThermalRecorder { FramesInBuffer = 40 };
+            larger.Start(busy);
+            int added = Enumerable.Range(0, 40).Count(k => larger.Add(Frame(k % 3)));
+            busy.Free.Set();
+            larger.Stop();
+            Assert.Equal((40, 40, 0), (added, larger.FrameCounter, larger.LostFrames));
+        }
+
+        /// <summary>
+        ///     A memory stream whose writes wait until Free is set
+        /// </summary>
+        sealed class BusyStream : MemoryStream
+        {
+            public readonly System.Threading.ManualResetEventSlim Free = new System.Threading.ManualResetEventSlim();
+
+            public override void Write(byte[] buffer, int offset, int count)
+            {
+                Free.Wait();
+                base.Write(buffer, offset, count);
+            }
         }
     }
 }

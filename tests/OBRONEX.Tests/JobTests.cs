@@ -172,7 +172,11 @@ public class JobTests
         Assert.Equal((Tuple.Create(4u, 2u), Tuple.Create(4u, 2u), 2f), (s.VideoFrameDimensions, s.AcousticImageDimensions, s.AcousticImageScaleFactor));
         Assert.Equal(new Size(1280, 720), s.CoverImage(0, 0).Size);
         Assert.Equal(new[] { 0, 100, 200, 300, 400, 500 }, s.FrameTimes.Select(t => (int)t.TotalMilliseconds));
-        Assert.Equal(2, s.VideoFramesForRange(Zero, Ms(200)).Count());
+        // the images of a range stay usable once collected
+        var frames = s.VideoFramesForRange(Zero, Ms(200)).ToList();
+        Assert.Equal(new[] { Nlz.Pixel(0, 1, 1).ToArgb(), Nlz.Pixel(1, 1, 1).ToArgb() }, frames.Select(f => f.GetPixel(1, 1).ToArgb()));
+        Assert.Equal(acoustic.GetPixel(3, 0), s.AcousticImagesForRange(Zero, Ms(100)).ToList()[0].GetPixel(3, 0));
+        Assert.Equal(blended.GetPixel(3, 0), s.BlendedImagesForRange(Zero, Ms(100)).ToList()[0].GetPixel(3, 0));
 
         // zoom 2 shows the frame's middle; the unscaled placements show it all
         var zoomed = Nlz.Load<Snapshot>("type: level\nzoom: 2");

@@ -19,6 +19,7 @@ namespace ImgProc
 
             FffBase = new ManagedJpgFff();
             this.displaySettings = null;
+            this.sketchImage = null;
             OpenFff(stream);
 
             var exiInfo = JpgHelper.GetExifInfo();
@@ -45,6 +46,7 @@ namespace ImgProc
 
             FffBase = new ManagedJpgFff();
             this.displaySettings = null;
+            this.sketchImage = null;
 
             JpgHelper.OpenFromFff(fff, upsample);
          
@@ -200,15 +202,15 @@ namespace ImgProc
                 var mp=m as MeasurementSpot;
                 if (mp != null)
                 {
-                    mp.Point = new Point((int)(mp.X * scaleX), (int)(mp.Y * scaleX));
+                    mp.Point = new Point((int)(mp.X * scaleX), (int)(mp.Y * scaleY));
                     continue;    
                 }
                 var mr = m as MeasurementRectangle;
 
                 if (mr != null)
                 {
-                    mr.Rectangle = new Rectangle((int)(mr.Location.X * scaleX), (int)(mr.Location.Y * scaleX),
-                                                 (int)(mr.Width * scaleX), (int)(mr.Height * scaleX));
+                    mr.Rectangle = new Rectangle((int)(mr.Location.X * scaleX), (int)(mr.Location.Y * scaleY),
+                                                 (int)(mr.Width * scaleX), (int)(mr.Height * scaleY));
                     continue;
                 }
 
@@ -216,8 +218,8 @@ namespace ImgProc
 
                 if (me != null)
                 {
-                    me.Rectangle = new Rectangle((int)(me.Location.X * scaleX), (int)(me.Location.Y * scaleX),
-                                                 (int)(me.Width * scaleX), (int)(me.Height * scaleX));
+                    me.Rectangle = new Rectangle((int)(me.Location.X * scaleX), (int)(me.Location.Y * scaleY),
+                                                 (int)(me.Width * scaleX), (int)(me.Height * scaleY));
                     continue;
                 }
 
@@ -225,8 +227,8 @@ namespace ImgProc
 
                 if(ml != null)
                 {
-                    ml.Start = new Point((int)(ml.Start.X * scaleX), (int)(ml.Start.Y * scaleX));
-                    ml.End = new Point((int)(ml.End.X * scaleX), (int)(ml.End.Y * scaleX));
+                    ml.Start = new Point((int)(ml.Start.X * scaleX), (int)(ml.Start.Y * scaleY));
+                    ml.End = new Point((int)(ml.End.X * scaleX), (int)(ml.End.Y * scaleY));
                 }
         
             }

@@ -29,49 +29,55 @@ namespace ImgProc
         {
             List<JpgThermalImage> lst = new List<JpgThermalImage>();
             List<ImageData> images = new List<ImageData>();
-            foreach (var img in listOfJpgs)
+            Flir.Cronos.ImageProcessing.Panorama panorama = null;
+            try
             {
-                using (var str = new FileStream(img, FileMode.Open, FileAccess.Read))
+                foreach (var img in listOfJpgs)
                 {
-                    JpgThermalImage thm = new JpgThermalImage();
-                    thm.Open(str);
-                    lst.Add(thm);
-                    var imgData = new ImageData(thm.ThermalImage.IrsdkWrapper.Format);
-                    images.Add(imgData);
+                    using (var str = new FileStream(img, FileMode.Open, FileAccess.Read))
+                    {
+                        JpgThermalImage thm = new JpgThermalImage();
+                        thm.Open(str);
+                        lst.Add(thm);
+                        var imgData = new ImageData(thm.ThermalImage.IrsdkWrapper.Format);
+                        images.Add(imgData);
+                    }
                 }
-            }
 
-            var panorama = new Flir.Cronos.ImageProcessing.Panorama
-            {
-                BlendingAlgorithm = ConvertBlendingModeToCronos(mode)
-            };
-
-            panorama.RegisterImages(images);
-
-            var jpg = new JpgThermalImage();
-
-            using (var str = new FileStream(listOfJpgs[0], FileMode.Open, FileAccess.Read))
-            {
-                jpg.Open(str);
-
-                panorama.CreatePanorama(0, jpg.ThermalImage.IrsdkWrapper.Format);
-
-                using (var ms = new MemoryStream())
+                panorama = new Flir.Cronos.ImageProcessing.Panorama
                 {
-                    jpg.ThermalImage.IrsdkWrapper.Format.Save(ms);
-                    ms.Position = 0;
-                    jpg.Open(ms);
+                    BlendingAlgorithm = ConvertBlendingModeToCronos(mode)
+                };
+
+                panorama.RegisterImages(images);
+
+                var jpg = new JpgThermalImage();
+
+                using (var str = new FileStream(listOfJpgs[0], FileMode.Open, FileAccess.Read))
+                {
+                    jpg.Open(str);
+
+                    panorama.CreatePanorama(0, jpg.ThermalImage.IrsdkWrapper.Format);
+
+                    using (var ms = new MemoryStream())
+                    {
+                        jpg.ThermalImage.IrsdkWrapper.Format.Save(ms);
+                        ms.Position = 0;
+                        jpg.Open(ms);
+                    }
                 }
-            }
 
-            foreach (var j in lst)
+                return jpg;
+            }
+            finally
             {
-                j.Dispose();
+                foreach (var j in lst)
+                {
+                    j.Dispose();
+                }
+
+                panorama?.Dispose();
             }
-
-            panorama.Dispose();
-
-            return jpg;
         }
     }
 }

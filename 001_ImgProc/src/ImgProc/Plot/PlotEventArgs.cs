@@ -84,10 +84,11 @@ namespace ImgProc.Plot
     /// </summary>
     public class PlotUpdatedEventArgs : EventArgs
     {
-        public PlotUpdatedEventArgs(int index, int max)
+        public PlotUpdatedEventArgs(int index, int max, TimeSpan elapsedTime)
         {
             Index = index;
             Max = max;
+            ElapsedTime = elapsedTime;
         }
 
         public int Index { get; }

@@ -97,6 +97,7 @@ namespace ImgProc.Recorder
 
         private Prerecording prerecording;
         private Timelapse timelapse;
+        private int framesInBuffer;
 
         #endregion Settings
 
@@ -129,7 +130,7 @@ namespace ImgProc.Recorder
         /// </summary>
         /// <value>The frames in buffer.</value>
         /// <remarks>The default value is 30 amount of frames, the minimum value based on profiling.</remarks>
-        public int FramesInBuffer { get; set; }
+        public int FramesInBuffer { get => framesInBuffer; set { framesInBuffer = value; SetupQueues(); } }
 
         /// <summary>
         /// Gets Timelapse settings.
@@ -183,6 +184,11 @@ namespace ImgProc.Recorder
 
                 lock (WorkerQueue)
                 {
+                    foreach (var image in WorkerQueue)
+                    {
+                        image.Dispose();
+                    }
+
                     WorkerQueue.Clear();
                 }
             }
@@ -223,6 +229,11 @@ namespace ImgProc.Recorder
                 image.Dispose();
             }
 
+            foreach (var image in WorkerQueue)
+            {
+                image.Dispose();
+            }
+
             base.DisposeManagedResources();
         }
 
@@ -234,7 +245,7 @@ namespace ImgProc.Recorder
         {
             Stop();
 
-            if (!stream.CanRead || !stream.CanWrite)
+            if (!stream.CanRead || !stream.CanWrite || !stream.CanSeek)
             {
                 throw new InvalidOperationException("The stream needs to be writeable and seekable.");
             }

@@ -191,7 +191,7 @@ namespace OBRONEX
 
         private string GetTimeZoneIdentifier(int v)
         {
-            return string.Format("{0}{1:02}{2:02}", v > 0 ? "+" : "-", Math.Abs(v) / 60, Math.Abs(v) % 60);
+            return string.Format("{0}{1:00}{2:00}", v >= 0 ? "+" : "-", Math.Abs(v) / 60, Math.Abs(v) % 60);
         }
 
         public string Label
@@ -563,10 +563,7 @@ namespace OBRONEX
             double increment = 1000.0 / VideoFrameRate;
             foreach (double t in TimeRangeMS(start.TotalMilliseconds, end.TotalMilliseconds, increment))
             {
-                using (Bitmap frame = VideoFrameAtTime(TimeSpan.FromMilliseconds(t)))
-                {
-                    yield return frame;
-                }
+                yield return VideoFrameAtTime(TimeSpan.FromMilliseconds(t));
             }
         }
 
@@ -634,10 +631,7 @@ namespace OBRONEX
             double increment = 1000.0 / VideoFrameRate;
             foreach (double t in TimeRangeMS(start.TotalMilliseconds, end.TotalMilliseconds, increment))
             {
-                using (Bitmap frame = AcousticImageAtTime(TimeSpan.FromMilliseconds(t)))
-                {
-                    yield return frame;
-                }
+                yield return AcousticImageAtTime(TimeSpan.FromMilliseconds(t));
             }
         }
 
@@ -699,10 +693,7 @@ namespace OBRONEX
             double increment = 1000.0 / VideoFrameRate;
             foreach (double t in TimeRangeMS(start.TotalMilliseconds, end.TotalMilliseconds, increment))
             {
-                using (Bitmap frame = BlendedImageAtTime(TimeSpan.FromMilliseconds(t)))
-                {
-                    yield return frame;
-                }
+                yield return BlendedImageAtTime(TimeSpan.FromMilliseconds(t));
             }
         }
 

@@ -145,7 +145,7 @@ namespace ImgProc
                     sh.Copy(actSh);
                     sh.IsSilent = false;
 
-                    foreach (MeasurementDelta delta in this.SequenceToMonitor.ThermalImage.Measurements.MeasurementDeltas)
+                    foreach (MeasurementDelta delta in this.ThermalImage.Measurements.MeasurementDeltas)
                     {
                         string name1 = delta.Measurement1;
                         string name2 = delta.Measurement2;
@@ -155,6 +155,10 @@ namespace ImgProc
                             delta.Invalidate();
                         }
                     }
+                }
+                else
+                {
+                    return false;
                 }
 
             }

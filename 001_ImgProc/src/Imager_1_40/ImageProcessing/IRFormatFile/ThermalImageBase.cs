@@ -163,6 +163,7 @@ namespace ImgProc
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {
@@ -407,6 +408,7 @@ namespace ImgProc
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
                 finally
                 {

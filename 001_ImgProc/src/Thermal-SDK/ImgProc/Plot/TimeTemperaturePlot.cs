@@ -96,7 +96,7 @@ namespace ImgProc.Plot
                         foreach (var plotMeasurementShape in plotMeasurementShapes)
                         {
                             var replicatedMeasurement = replicatedMeasurements.Where(x => x.OrignalIdentity == plotMeasurementShape.IdentityOriginal).FirstOrDefault();
-                            plotMeasurementShape.IdentityCopy = replicatedMeasurement.ReplicateIdentity;
+                            plotMeasurementShape.IdentityCopy = replicatedMeasurement?.ReplicateIdentity ?? Guid.Empty;
                         }
                     }
                 }
@@ -229,7 +229,7 @@ namespace ImgProc.Plot
         public event EventHandler<PlotUpdatedEventArgs> Updated;
         private void OnPlotUpdated(int index, int max)
         {
-            Updated?.Invoke(this, new PlotUpdatedEventArgs(index, max));
+            Updated?.Invoke(this, new PlotUpdatedEventArgs(index, max, Elapsed));
         }
         public TimeSpan Elapsed => elapsedTimeUpdate.Elapsed;
         private readonly Stopwatch elapsedTimeUpdate = new Stopwatch();
@@ -292,7 +292,7 @@ namespace ImgProc.Plot
                             return true;
             }
 
-            lock (lockMeasurements)
+            lock (lockImage)
             {
                 if (imageMeasurements != null)
                     if (!imageMeasurements[i].IsValid)
@@ -334,7 +334,7 @@ namespace ImgProc.Plot
         }
         private void UpdateImageMeasurement(int index)
         {
-            lock (lockMeasurements)
+            lock (lockImage)
             {
                 if (imageMeasurements == null || imageMeasurements[index].IsValid)
                     return;
@@ -342,7 +342,7 @@ namespace ImgProc.Plot
 
             var imageStat = plotSequenceFile.GetStatistics();
 
-            lock (lockMeasurements)
+            lock (lockImage)
             {
                 if (imageMeasurements != null)
                     imageMeasurements[index] = imageStat;
@@ -386,26 +386,35 @@ namespace ImgProc.Plot
         
         public void Subscribe(MeasurementShape shape)
         {
-            lock (lockMeasurements)
+            try
             {
-                if (plotMeasurementShapes == null)
-                    plotMeasurementShapes = new List<PlotMeasurementShape>();
-                var plotMeasurementShape = plotMeasurementShapes.Where(x => x.IdentityOriginal == shape.Identity).FirstOrDefault();
-                if (plotMeasurementShape != null)
-                    return;
-                var replicatedMeasurement = replicatedMeasurements.Where(x => x.OrignalIdentity == shape.Identity).FirstOrDefault();
-                if (replicatedMeasurement != null)
+                // the monitored image first, as SyncMeasurements takes them
+                plotSequenceFile.SequenceToMonitor.ThermalImage.EnterLock();
+                lock (lockMeasurements)
                 {
-                    var newPlotMeasurementShape = new PlotMeasurementShape(Count)
+                    if (plotMeasurementShapes == null)
+                        plotMeasurementShapes = new List<PlotMeasurementShape>();
+                    var plotMeasurementShape = plotMeasurementShapes.Where(x => x.IdentityOriginal == shape.Identity).FirstOrDefault();
+                    if (plotMeasurementShape != null)
+                        return;
+                    var replicatedMeasurement = replicatedMeasurements.Where(x => x.OrignalIdentity == shape.Identity).FirstOrDefault();
+                    if (replicatedMeasurement != null)
                     {
-                        IdentityOriginal = shape.Identity,
-                        IdentityCopy = replicatedMeasurement.ReplicateIdentity
-                    };
-                    plotMeasurementShapes.Add(newPlotMeasurementShape);
-                    resetCurrentIndex.Set();
-                    SyncMeasurements();
-                    wakeUpDetectionThread.Set();
+                        var newPlotMeasurementShape = new PlotMeasurementShape(Count)
+                        {
+                            IdentityOriginal = shape.Identity,
+                            IdentityCopy = replicatedMeasurement.ReplicateIdentity
+                        };
+                        plotMeasurementShapes.Add(newPlotMeasurementShape);
+                        resetCurrentIndex.Set();
+                        SyncMeasurements();
+                        wakeUpDetectionThread.Set();
+                    }
                 }
+            }
+            finally
+            {
+                plotSequenceFile.SequenceToMonitor.ThermalImage.ExitLock();
             }
         }
         public event EventHandler<PlotSeriesRemovedEventArgs> SeriesRemoved;
