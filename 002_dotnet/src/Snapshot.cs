@@ -713,7 +713,6 @@ namespace OBRONEX
             lock(snapLock)
             {
                 NLSDKFFI.nl_snapshot_matrix_data_dimensions(sdkptr, ptr, out uint width, out uint height);
-                int _ = Convert.ToInt32(NLSDKFFI.nl_snapshot_matrix_data_size(sdkptr, ptr));
                 float[,] splmatrix = new float[(int)width, (int)height];
                 ulong time_us = Convert.ToUInt64(time.TotalMilliseconds) * 1000;
                 GCHandle matrixhandle = GCHandle.Alloc(splmatrix, GCHandleType.Pinned);

@@ -25,7 +25,7 @@ class Examples
         SDK sdk = new SDK();
         using Snapshot snapshot = sdk.LoadSnapshot("snapshot.nlz");
 
-        using System.Drawing.Image image = (System.Drawing.Image) snapshot.BlendedImageAtTime(TimeSpan.FromTicks(0));
+        using System.Drawing.Image image = snapshot.BlendedImageAtTime(TimeSpan.FromTicks(0));
 
         image.Save("acousticImage.png");
     }

@@ -785,7 +785,6 @@ EXPORT int nl_snapshot_place_cover_image_frame_data(void* k, void* p, void* buff
 // sound pressure
 GET(uint64_t, nl_snapshot_matrix_rate_us, 0, s.rate_us)
 GET(uint64_t, nl_snapshot_max_spl_rate_us, 0, s.rate_us)
-GET(uint64_t, nl_snapshot_matrix_data_size, 0, size_t(s.n) * s.n)
 
 EXPORT void nl_snapshot_matrix_data_dimensions(void* k, void* p, uint32_t* w, uint32_t* h) {
   *w = *h = 0;
