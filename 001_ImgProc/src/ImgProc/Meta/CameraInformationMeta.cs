@@ -6,10 +6,10 @@ namespace ImgProc.Meta
     public class CameraInformationMeta
     {
 
-        internal CameraInformationMeta(FlirFileFormat.CALIB_INFO_T value, TemperatureUnit temperatureUnit)
+        internal CameraInformationMeta(FlirFileFormat.CALIB_INFO_T calibInfo, TemperatureUnit temperatureUnit)
         {
-            Model = StringHelper.GetStringFromArray(value.camera_name);
-            SerialNumber = StringHelper.GetStringFromArray(value.camera_sn);
+            Model = StringHelper.GetStringFromArray(calibInfo.camera_name);
+            SerialNumber = StringHelper.GetStringFromArray(calibInfo.camera_sn);
         }
 
         public string Model { get; set; }

@@ -4,23 +4,23 @@ namespace ImgProc.Meta
 {
     public class ImageParametersMeta
     {
-        private readonly FlirFileFormat.OBJECT_PAR_T imageParameters;
+        private readonly FlirFileFormat.OBJECT_PAR_T objectParameters;
         private readonly TemperatureUnit temperatureUnit;
         private readonly DistanceUnit distanceUnit;
 
-        public double Emissivity { get => imageParameters.Emissivity; }
+        public double Emissivity { get => objectParameters.Emissivity; }
 
-        public double ObjectDistance => distanceUnit == DistanceUnit.Feet ? MetricToFeet(imageParameters.ObjectDistance) : imageParameters.ObjectDistance;
+        public double ObjectDistance => distanceUnit == DistanceUnit.Feet ? MetricToFeet(objectParameters.ObjectDistance) : objectParameters.ObjectDistance;
 
-        public double ReflectedTemperature => KelvinToCurrentUnit(imageParameters.AmbTemp);
+        public double ReflectedTemperature => KelvinToCurrentUnit(objectParameters.AmbTemp);
 
-        public double AtmosphericTemperature => KelvinToCurrentUnit(imageParameters.AtmTemp);
+        public double AtmosphericTemperature => KelvinToCurrentUnit(objectParameters.AtmTemp);
 
-        public double RelativeHumidity => imageParameters.RelHum;
+        public double RelativeHumidity => objectParameters.RelHum;
 
-        internal ImageParametersMeta(FlirFileFormat.OBJECT_PAR_T imageParameters, TemperatureUnit temperatureUnit, DistanceUnit distanceUnit)
+        internal ImageParametersMeta(FlirFileFormat.OBJECT_PAR_T objectParameters, TemperatureUnit temperatureUnit, DistanceUnit distanceUnit)
         {
-            this.imageParameters = imageParameters;
+            this.objectParameters = objectParameters;
             this.temperatureUnit = temperatureUnit;
             this.distanceUnit = distanceUnit;
         }

@@ -27,25 +27,24 @@ namespace ImgProc.Meta
             while (true)
             {
                 var spotResult = frame.GetSpotMeasureResult(n);
-                var spotFunc = frame.GetSpotMeasure(n);
-                if (spotResult == null || spotFunc == null)
+                var spotMeasure = frame.GetSpotMeasure(n);
+                if (spotResult == null || spotMeasure == null)
                     break;
 
-                int x = spotFunc.Value.x;
-                int y = spotFunc.Value.y;
+                int x = spotMeasure.Value.x;
+                int y = spotMeasure.Value.y;
                 if (RotateFlipType == RotateFlipType.Rotate90FlipNone)
                 {
-                    x = OrgHeight - 1 - spotFunc.Value.y;
-                    y = spotFunc.Value.x;
+                    x = OrgHeight - 1 - spotMeasure.Value.y;
+                    y = spotMeasure.Value.x;
                 }
                 else if (RotateFlipType == RotateFlipType.Rotate270FlipNone)
                 {
                     x = y;
-                    y = OrgWidth - 1 - spotFunc.Value.x;
+                    y = OrgWidth - 1 - spotMeasure.Value.x;
                 }
                 var temperatureValue = new ThermalValue(KelvinToCurrentUnit(spotResult.Value.tvalue));
-                MeasurementSpotMeta spot = new MeasurementSpotMeta(x, y, temperatureValue, $"Sp{n}");
-                spots.Add(spot);
+                spots.Add(new MeasurementSpotMeta(x, y, temperatureValue, $"Sp{n}"));
 
                 n++;
             }
@@ -55,14 +54,14 @@ namespace ImgProc.Meta
             switch (temperatureUnit)
             {
                 case TemperatureUnit.Celsius:
-                    return Flir.Atlas.Image.TemperatureConverter.KelvinToCelsius(kelvin);
+                    return TemperatureConverter.KelvinToCelsius(kelvin);
                 case TemperatureUnit.Fahrenheit:
-                    return Flir.Atlas.Image.TemperatureConverter.KelvinToFahrenheit(kelvin);
+                    return TemperatureConverter.KelvinToFahrenheit(kelvin);
                 default:
                     return kelvin;
             }
         }
-        public IReadOnlyCollection<MeasurementSpotMeta> Spots => spots?.ToArray();
+        public IReadOnlyCollection<MeasurementSpotMeta> Spots => spots.ToArray();
         public RotateFlipType RotateFlipType { get; }
 
         public int OrgWidth { get; }

@@ -34,7 +34,7 @@ namespace ImgProc.Plot
 
     internal class MeasurementReplicate
     {
-        public Guid OrignalIdentity;
+        public Guid OriginalIdentity;
 
         public Guid ReplicateIdentity;
     }

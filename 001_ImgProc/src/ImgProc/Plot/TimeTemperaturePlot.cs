@@ -89,13 +89,13 @@ namespace ImgProc.Plot
                         if (replicateShape == null)
                             continue;
                         plotSequenceFile.SyncWithShape(shape.Identity, replicateShape.Identity);
-                        replicatedMeasurements.Add(new MeasurementReplicate { OrignalIdentity = shape.Identity, ReplicateIdentity = replicateShape.Identity });
+                        replicatedMeasurements.Add(new MeasurementReplicate { OriginalIdentity = shape.Identity, ReplicateIdentity = replicateShape.Identity });
                     }
                     if (plotMeasurementShapes != null)
                     {
                         foreach (var plotMeasurementShape in plotMeasurementShapes)
                         {
-                            var replicatedMeasurement = replicatedMeasurements.Where(x => x.OrignalIdentity == plotMeasurementShape.IdentityOriginal).FirstOrDefault();
+                            var replicatedMeasurement = replicatedMeasurements.Where(x => x.OriginalIdentity == plotMeasurementShape.IdentityOriginal).FirstOrDefault();
                             plotMeasurementShape.IdentityCopy = replicatedMeasurement?.ReplicateIdentity ?? Guid.Empty;
                         }
                     }
@@ -141,7 +141,7 @@ namespace ImgProc.Plot
                 if (plotMeasurementShapes == null)
                     return;
 
-                var plotMeasurementShape = plotMeasurementShapes?.Where(x => x.IdentityOriginal == e.MeasurementShape.Identity).FirstOrDefault();
+                var plotMeasurementShape = plotMeasurementShapes.Where(x => x.IdentityOriginal == e.MeasurementShape.Identity).FirstOrDefault();
                 if (plotMeasurementShape != null)
                     InvalidatePlotMeasurement(plotMeasurementShape);
             }
@@ -397,7 +397,7 @@ namespace ImgProc.Plot
                     var plotMeasurementShape = plotMeasurementShapes.Where(x => x.IdentityOriginal == shape.Identity).FirstOrDefault();
                     if (plotMeasurementShape != null)
                         return;
-                    var replicatedMeasurement = replicatedMeasurements.Where(x => x.OrignalIdentity == shape.Identity).FirstOrDefault();
+                    var replicatedMeasurement = replicatedMeasurements.Where(x => x.OriginalIdentity == shape.Identity).FirstOrDefault();
                     if (replicatedMeasurement != null)
                     {
                         var newPlotMeasurementShape = new PlotMeasurementShape(Count)

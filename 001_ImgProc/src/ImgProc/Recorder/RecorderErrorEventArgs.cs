@@ -1,10 +1,21 @@
 using System;
+
 namespace ImgProc.Recorder
-{
-    public class RecordingErrorEventArgs:EventArgs
-    {      
-        public string Name { get; internal set; }
-        public int ErrorCode { get; internal set; }
-        public string ErrorMessage { get; internal set; }
+{   
+    /// <summary>
+    ///     Handles exceptions thrown from recorder
+    /// </summary>
+    public class RecorderErrorEventArgs :
+        EventArgs
+    {        
+        public RecorderErrorEventArgs(Exception e)
+        {
+            this.Exception = e;
+        }
+
+        /// <summary>
+        ///     Gets the exception that was thrown in recording thread
+        /// </summary>
+        public Exception Exception { get; }
     }
 }

@@ -80,7 +80,7 @@ namespace ImgProc.Recorder
         private readonly Stopwatch stopwatchTimelapse = new Stopwatch();
 
         /// <summary>
-        /// Stopwatch used for meauring the elapsed recording time.
+        /// Stopwatch used for measuring the elapsed recording time.
         /// </summary>
         private readonly Stopwatch elapsedTimeRecording = new Stopwatch();
 
@@ -240,7 +240,7 @@ namespace ImgProc.Recorder
         /// <summary>
         /// Starts the recorder instance.
         /// </summary>
-        /// <param name="stream">The stream that the CFF bytes will be stored.</param>
+        /// <param name="stream">The stream that the FFF bytes will be stored.</param>
         public void Start(Stream stream)
         {
             Stop();
