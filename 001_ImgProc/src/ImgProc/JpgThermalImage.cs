@@ -22,11 +22,11 @@ namespace ImgProc
             this.sketchImage = null;
             OpenFff(stream);
 
-            var exiInfo = JpgHelper.GetExifInfo();
+            var exifInfo = JpgHelper.GetExifInfo();
 
-            if (exiInfo != null)
+            if (exifInfo != null)
             {
-                this.Exif = new ExifInfo(exiInfo);
+                this.Exif = new ExifInfo(exifInfo);
 
                 if (!string.IsNullOrEmpty(this.Exif.UserComment))
                 {
@@ -193,8 +193,8 @@ namespace ImgProc
             JpgHelper.ConvertToUltraMax();
             LoadFff();
 
-            float scaleX = ((float)ThermalImage.Width) / ((float)w);
-            float scaleY = ((float)ThermalImage.Height) / ((float)h);
+            float scaleX = ThermalImage.Width / w;
+            float scaleY = ThermalImage.Height / h;
 
             foreach (var m in ThermalImage.Measurements)
             {

@@ -67,11 +67,11 @@ namespace ImgProc
                 {
                     if (ThermalImage != null)
                     {
-                        var image = thermalImage.GetData();
+                        var data = thermalImage.GetData();
 
-                        if (image != null)
+                        if (data != null)
                         {
-                            FffBase.Load(image);
+                            FffBase.Load(data);
                         }
                     }
                 }

@@ -72,10 +72,7 @@ namespace ImgProc
                 throw new System.InvalidOperationException();
             }
           
-            var width = thermalImage.Width;
-            var height = thermalImage.Height;
-
-            return new Size(width,height);
+            return new Size(thermalImage.Width, thermalImage.Height);
         }
 
         public bool IsMaskEnabled { get; set; }
@@ -114,7 +111,7 @@ namespace ImgProc
         public Statistics GetStatistics(Point[] points, RadiometricSettings radiometricSettings = null)
         {
             var values = GetFffBase().GetStatistics(points,
-                                                    (Flir.Cronos.IR.Formats.IRadiometricData)(radiometricSettings != null ? CreateRadiometricData(radiometricSettings) : null), 
+                                                    radiometricSettings != null ? CreateRadiometricData(radiometricSettings) : null, 
                                                     IsMaskEnabled ? Mask : null);
             return Statistics.Create(values);
         }
@@ -122,21 +119,21 @@ namespace ImgProc
         public Statistics GetStatistics(Rectangle rectangle, RadiometricSettings radiometricSettings = null)
         {
             var values = GetFffBase().GetStatistics(rectangle,
-                                                    (Flir.Cronos.IR.Formats.IRadiometricData)(radiometricSettings != null ? CreateRadiometricData(radiometricSettings) : null),
+                                                    radiometricSettings != null ? CreateRadiometricData(radiometricSettings) : null,
                                                     IsMaskEnabled ? Mask : null);
             return Statistics.Create(values);
         }
 
         public Statistics GetStatistics(Flir.Atlas.Image.Measurements.ScanLine[] scanLines, RadiometricSettings radiometricSettings = null)
         {
-            List<Flir.Cronos.IR.Formats.ScanLine> lst = new List<Flir.Cronos.IR.Formats.ScanLine>();
+            List<Flir.Cronos.IR.Formats.ScanLine> cronosScanLines = new List<Flir.Cronos.IR.Formats.ScanLine>();
 
-            foreach (var l in scanLines)
+            foreach (var scanLine in scanLines)
             {
-                lst.Add(new Flir.Cronos.IR.Formats.ScanLine { Items = l.Items, Start = l.Start });
+                cronosScanLines.Add(new Flir.Cronos.IR.Formats.ScanLine { Items = scanLine.Items, Start = scanLine.Start });
             }
-            var values = GetFffBase().GetStatistics(lst.ToArray(), 
-                                                    (Flir.Cronos.IR.Formats.IRadiometricData)(radiometricSettings != null ? CreateRadiometricData(radiometricSettings) : null), 
+            var values = GetFffBase().GetStatistics(cronosScanLines.ToArray(), 
+                                                    radiometricSettings != null ? CreateRadiometricData(radiometricSettings) : null, 
                                                     IsMaskEnabled ? Mask : null);
             return Statistics.Create(values);
         }
@@ -145,7 +142,7 @@ namespace ImgProc
         {
             return Flir.Atlas.Image.ThermalValue.ConvertFromIRValueState(
                 GetFffBase().GetValues(ref values, rectangle, 
-                                       (Flir.Cronos.IR.Formats.IRadiometricData)(radiometricSettings != null ? CreateRadiometricData(radiometricSettings): null), 
+                                       radiometricSettings != null ? CreateRadiometricData(radiometricSettings): null, 
                                        IsMaskEnabled ? Mask : null));
         }
     }

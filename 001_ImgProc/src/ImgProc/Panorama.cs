@@ -27,18 +27,18 @@ namespace ImgProc
         /// </summary>
         public static JpgThermalImage Create(List<string> listOfJpgs, ImgProc.Blending mode = ImgProc.Blending.Smooth)
         {
-            List<JpgThermalImage> lst = new List<JpgThermalImage>();
+            List<JpgThermalImage> openedImages = new List<JpgThermalImage>();
             List<ImageData> images = new List<ImageData>();
             Flir.Cronos.ImageProcessing.Panorama panorama = null;
             try
             {
-                foreach (var img in listOfJpgs)
+                foreach (var path in listOfJpgs)
                 {
-                    using (var str = new FileStream(img, FileMode.Open, FileAccess.Read))
+                    using (var str = new FileStream(path, FileMode.Open, FileAccess.Read))
                     {
                         JpgThermalImage thm = new JpgThermalImage();
                         thm.Open(str);
-                        lst.Add(thm);
+                        openedImages.Add(thm);
                         var imgData = new ImageData(thm.ThermalImage.IrsdkWrapper.Format);
                         images.Add(imgData);
                     }
@@ -71,7 +71,7 @@ namespace ImgProc
             }
             finally
             {
-                foreach (var j in lst)
+                foreach (var j in openedImages)
                 {
                     j.Dispose();
                 }

@@ -130,27 +130,27 @@ namespace ImgProc
             this.ThermalImage.EnterLock();
             try
             {
-                var actSh = this.SequenceToMonitor.ThermalImage.Measurements.Where(x => x.Identity == idSource).FirstOrDefault();
-                var sh = this.ThermalImage.Measurements.Where(x => x.Identity == id).FirstOrDefault();
+                var sourceShape = this.SequenceToMonitor.ThermalImage.Measurements.Where(x => x.Identity == idSource).FirstOrDefault();
+                var shape = this.ThermalImage.Measurements.Where(x => x.Identity == id).FirstOrDefault();
 
-                if (actSh != null && sh != null)
+                if (sourceShape != null && shape != null)
                 {
 
-                    if (sh.IsEqual(actSh))
+                    if (shape.IsEqual(sourceShape))
                     {
                         return false;
                     }
 
-                    sh.IsSilent = true;
-                    sh.Copy(actSh);
-                    sh.IsSilent = false;
+                    shape.IsSilent = true;
+                    shape.Copy(sourceShape);
+                    shape.IsSilent = false;
 
                     foreach (MeasurementDelta delta in this.ThermalImage.Measurements.MeasurementDeltas)
                     {
                         string name1 = delta.Measurement1;
                         string name2 = delta.Measurement2;
 
-                        if (name1 == sh.Name || name2 == sh.Name)
+                        if (name1 == shape.Name || name2 == shape.Name)
                         {
                             delta.Invalidate();
                         }
@@ -178,23 +178,22 @@ namespace ImgProc
         /// </summary>
         public Measurement GetStatistics(MeasurementShape shape)
         {
-            MeasureResult measurement = SeqHelper.GetStats(shape.Identity);
+            MeasureResult result = SeqHelper.GetStats(shape.Identity);
 
-            if (measurement == null)
+            if (result == null)
             {
                 return null;
             }
 
-            var meatRes = new Measurement
+            return new Measurement
             {
-                Max = new ThermalValue(measurement.Max),
-                Min = new ThermalValue(measurement.Min),
-                Avg = new ThermalValue(measurement.Avg),
-                DateTime = measurement.DateTime,
+                Max = new ThermalValue(result.Max),
+                Min = new ThermalValue(result.Min),
+                Avg = new ThermalValue(result.Avg),
+                DateTime = result.DateTime,
                 Index = SeqHelper.SelectedIndex,
                 IsValid = true
             };
-            return meatRes;
         }
 
         #endregion
@@ -204,23 +203,22 @@ namespace ImgProc
         /// </summary>
         public ImageResult GetStatistics()
         {
-            ImageResults measurement = SeqHelper.GetStats();
+            ImageResults results = SeqHelper.GetStats();
 
-            if (measurement == null)
+            if (results == null)
             {
                 return null;
             }
 
-            var measRes = new ImageResult
+            return new ImageResult
             {
-                DateTime = measurement.DateTime,
-                Avg = new ThermalValue(measurement.ImageAvg),
-                Min = new ThermalValue(measurement.ImageMin),
-                Max = new ThermalValue(measurement.ImageMax),
+                DateTime = results.DateTime,
+                Avg = new ThermalValue(results.ImageAvg),
+                Min = new ThermalValue(results.ImageMin),
+                Max = new ThermalValue(results.ImageMax),
                 Index = SeqHelper.SelectedIndex,
                 IsValid = true
             };
-            return measRes;
         }
     }
 }

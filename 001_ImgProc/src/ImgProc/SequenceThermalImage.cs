@@ -270,12 +270,12 @@ namespace ImgProc
         public List<DateTime> GetTimestamps()
         {
             var ts = SeqHelper.GetUnixTimestampsInMilli();
-            var datesT = new List<DateTime>(ts.Length);
+            var timestamps = new List<DateTime>(ts.Length);
             foreach (var t in ts)
             {
-                datesT.Add(DateTimeOffset.FromUnixTimeMilliseconds(t).DateTime);
+                timestamps.Add(DateTimeOffset.FromUnixTimeMilliseconds(t).DateTime);
             }
-            return datesT;
+            return timestamps;
         }
 
         #endregion

@@ -17,13 +17,13 @@ namespace ImgProc
 
         public Bitmap GetSketchImage()
         {
-            var array =this.JpgHelper.GetSketchImage();
-            if (array == null)
+            var png = this.JpgHelper.GetSketchImage();
+            if (png == null)
             {
                 return null;
             }
 
-            var ms = new MemoryStream(array);
+            var ms = new MemoryStream(png);
             return (Bitmap)Image.FromStream(ms);
         }
 
@@ -36,9 +36,9 @@ namespace ImgProc
                 {
                     newImage32bppArgb.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
 
-                    byte[] bmp = ms.ToArray();
+                    byte[] png = ms.ToArray();
 
-                    this.JpgHelper.SetSketchImage(bmp, image.Width, image.Height);
+                    this.JpgHelper.SetSketchImage(png, image.Width, image.Height);
                     this.IsChanged = true;
                 }
             }

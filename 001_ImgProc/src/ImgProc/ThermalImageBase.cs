@@ -100,12 +100,10 @@ namespace ImgProc
                 }
                 var param = this.FffBase.GetImageParams();
 
-                var result = new ImageParameters
+                return new ImageParameters
                 {
                     NormOffset = param.NormOffset                       
                 };
-
-                return result;
             }
             set
             {
@@ -187,16 +185,16 @@ namespace ImgProc
         protected void LoadImage()
         {
             // get bytes to updata ThermalImage
-            byte[] array = GetFlirFileFormat();
+            byte[] fff = GetFlirFileFormat();
 
             // Load into the ThermalImage
             if (ThermalImage == null)
             {
-                ThermalImage = new ThermalImageFile(array);
+                ThermalImage = new ThermalImageFile(fff);
             }
             else
             {
-                ((ThermalImageFile)ThermalImage).OpenFff(array);
+                ((ThermalImageFile)ThermalImage).OpenFff(fff);
             }
       
             this.FffBase.SetIFormat(ThermalImage.IrsdkWrapper.Format);
@@ -226,11 +224,11 @@ namespace ImgProc
             }
             set
             {
-                var val = (float)value;
+                var angle = (float)value;
                 ThermalImage.EnterLock();
                 try
                 {
-                    this.FffBase.Rotate(val);
+                    this.FffBase.Rotate(angle);
 
                     this.ThermalImage?.Measurements.Clear();
                     this.LoadFff();
@@ -239,7 +237,7 @@ namespace ImgProc
                 {
                     ThermalImage.ExitLock();
                 }
-                RotationChanged?.Invoke(this, new RotationChangedEventArgs(val));
+                RotationChanged?.Invoke(this, new RotationChangedEventArgs(angle));
             }
         }
 
@@ -329,11 +327,11 @@ namespace ImgProc
                         {
                             double max = this.histogram.ScaleType == HistogramType.Fixed ? this.histogram.Max : 0;
                             double min = this.histogram.ScaleType == HistogramType.Fixed ? this.histogram.Min : 0;
-                            int[] histogram = this.FffBase.GetHistogram(ref min, ref max, this.histogram.Count);
+                            int[] frequencies = this.FffBase.GetHistogram(ref min, ref max, this.histogram.Count);
 
-                            if (histogram != null)
+                            if (frequencies != null)
                             {
-                                this.histogram.Update(histogram, min, max);
+                                this.histogram.Update(frequencies, min, max);
                             }
                         }
                         catch
@@ -402,8 +400,8 @@ namespace ImgProc
                 try
                 {
                     // get binary data
-                    byte[] array = GetFlirFileFormat();
-                    this.ThermalImage.Load(array, Flir.Atlas.Image.ImageLoadParameters.All);
+                    byte[] fff = GetFlirFileFormat();
+                    this.ThermalImage.Load(fff, Flir.Atlas.Image.ImageLoadParameters.All);
                     this.ThermalImage.Swap();
                 }
                 catch (Exception)
