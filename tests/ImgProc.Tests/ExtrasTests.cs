@@ -11,12 +11,12 @@ using static ImgProc.Tests.Samples;
 namespace ImgProc.Tests
 {
     /// <summary>
-    ///     Sketch, UltraMax, panorama, image lists, fusion removal and metadata (jobs I4, I5, I17 to I20)
+    ///     Sketch, UltraMax, panorama, image lists, fusion removal and metadata
     /// </summary>
     public class ExtrasTests
     {
         [Fact]
-        public void I4_SketchIsSetReadEnabledClearedAndSavedWithTheJpeg()
+        public void SketchIsSetReadEnabledClearedAndSavedWithTheJpeg()
         {
             using var jpg = Open(Jpeg(Grid()));
             Assert.Null(jpg.Sketch.GetSketchImage());
@@ -41,7 +41,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I5_UltraMaxFramesAreSelectedAndConvertedToTwiceTheResolution()
+        public void UltraMaxFramesAreSelectedAndConvertedToTwiceTheResolution()
         {
             // a 16 x 12 scene seen by four 8 x 6 frames, frame k shifted by (k % 2, k / 2) half pixels
             var scene = Scene(2 * Width, 2 * Height, (x, y) => 300 + x + 20 * y + x * y % 3);
@@ -72,7 +72,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I17_PanoramaOfJpegFilesPlacedByStitchCoordinatesBlendsTheSeam()
+        public void PanoramaOfJpegFilesPlacedByStitchCoordinatesBlendsTheSeam()
         {
             // two shots of a wall of 300 + x + y K, the second 5 pixels to the right and read 10 K warmer: 3 columns overlap
             var files = new[] { 0, 5 }.Select(shift =>
@@ -97,7 +97,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I18_ListOfJpegAndFffImagesIsSavedAndOpensAgain()
+        public void ListOfJpegAndFffImagesIsSavedAndOpensAgain()
         {
             var list = new MemoryStream();
             var writer = new BinaryWriter(list);
@@ -117,7 +117,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I19_RemoveFusionKeepsTheThermalPixels()
+        public void RemoveFusionKeepsTheThermalPixels()
         {
             using var jpg = Open(Jpeg(Grid()));
             var visual = Picture(32, 24);
@@ -138,7 +138,7 @@ namespace ImgProc.Tests
         [InlineData(RotateFlipType.RotateNoneFlipNone, 0)]
         [InlineData(RotateFlipType.Rotate90FlipNone, 90)]
         [InlineData(RotateFlipType.Rotate270FlipNone, 270)]
-        public void I20_MetadataOfTheImageWithSpotsMappedForItsRotation(RotateFlipType rotateFlip, int rotation)
+        public void MetadataOfTheImageWithSpotsMappedForItsRotation(RotateFlipType rotateFlip, int rotation)
         {
             using var jpg = Open(new MemoryStream(Camera.Jpeg(null, Camera.Frame(Grid(), Time, new Point(2, 1), new Point(7, 0)))));
             jpg.Rotation = rotation;
@@ -154,7 +154,7 @@ namespace ImgProc.Tests
         [InlineData(TemperatureUnit.Kelvin, DistanceUnit.Meter, 300.0, 290.0, 312.0, 3.048)]
         [InlineData(TemperatureUnit.Celsius, DistanceUnit.Feet, 26.85, 16.85, 38.85, 10.0)]
         [InlineData(TemperatureUnit.Fahrenheit, DistanceUnit.Meter, 80.33, 62.33, 101.93, 3.048)]
-        public void I20_ImageParametersAndSpotsInTheUnitsAsked(TemperatureUnit temperature, DistanceUnit distance, double reflected, double atmospheric, double spot, double objectDistance)
+        public void ImageParametersAndSpotsInTheUnitsAsked(TemperatureUnit temperature, DistanceUnit distance, double reflected, double atmospheric, double spot, double objectDistance)
         {
             var camera = Camera;
             camera.Parameters.Emissivity = 0.9;

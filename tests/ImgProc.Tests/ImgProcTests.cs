@@ -13,7 +13,7 @@ namespace ImgProc.Tests
     public class ImgProcTests
     {
         [Fact]
-        public void I1_TellsTheKindOfThermalImage()
+        public void TellsTheKindOfThermalImage()
         {
             var file = Path.GetTempFileName();
             File.WriteAllBytes(file, Jpeg(Grid()).ToArray());
@@ -24,7 +24,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I1_PlainJpegAndOtherBytesAreNoThermalImage()
+        public void PlainJpegAndOtherBytesAreNoThermalImage()
         {
             var plain = new MemoryStream(Picture(4, 4));
             Assert.Equal(ThermalImageType.None, ThermalImageBase.IsThermalImage(plain));
@@ -33,7 +33,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I2_OpensJpegWithExifAndDescription()
+        public void OpensJpegWithExifAndDescription()
         {
             using var jpg = Open(Jpeg(Grid(), "roof, east side"));
             Assert.Equal((Width, Height), (jpg.ThermalImage.Width, jpg.ThermalImage.Height));
@@ -44,7 +44,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I3_SavesReopensAndSavesOverlay()
+        public void SavesReopensAndSavesOverlay()
         {
             using var jpg = Open(Jpeg(Grid()));
             jpg.ThermalImage.Description = "after repair";
@@ -79,7 +79,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I6_DisplaySettingsComeFromTheFusion()
+        public void DisplaySettingsComeFromTheFusion()
         {
             using var jpg = Open(Jpeg(Grid()));
             Assert.Equal(1, jpg.DisplaySettings.Zoom);
@@ -89,7 +89,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I7_RotatesCropsAndResetsCrop()
+        public void RotatesCropsAndResetsCrop()
         {
             using var jpg = Open(Jpeg(Grid()));
             jpg.ThermalImage.Measurements.Add(new Point(1, 1));
@@ -115,7 +115,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I8_ParametersApplicationDataTagsPaletteAndFusion()
+        public void ParametersApplicationDataTagsPaletteAndFusion()
         {
             using var jpg = Open(Jpeg(Grid()));
             jpg.Parameters = new ImageParameters { NormOffset = 1.25 };
@@ -142,7 +142,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I9_HistogramOfTheImage()
+        public void HistogramOfTheImage()
         {
             using var jpg = Open(Jpeg(Grid()));
             var histogram = jpg.Histogram;
@@ -159,7 +159,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I10_StatisticsOfRegionsWithSettingsAndMask()
+        public void StatisticsOfRegionsWithSettingsAndMask()
         {
             using var jpg = Open(Jpeg(Grid()));
             var m = jpg.Measurements;
@@ -187,7 +187,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I10_MaskShorterThanTheImageIsRefused()
+        public void MaskShorterThanTheImageIsRefused()
         {
             using var jpg = Open(Jpeg(Grid()));
             Assert.Throws<InvalidOperationException>(() => jpg.Measurements.Mask = new byte[Width * Height - 1]);

@@ -11,7 +11,7 @@ namespace ImgProc.Tests
     public class LiveTests
     {
         [Fact]
-        public void I14_CurrentFrameOfSequenceOrLiveImageBecomesAJpeg()
+        public void CurrentFrameOfSequenceOrLiveImageBecomesAJpeg()
         {
             using var seq = OpenSeq(Record(Frame(0), Frame(1)));
             seq.Next();
@@ -28,7 +28,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I15_LiveImageShowsEachFrameAndRefreshesTheHistogram()
+        public void LiveImageShowsEachFrameAndRefreshesTheHistogram()
         {
             using var live = new LiveThermalImage { IntervalRefreshHistogram = 3 };
             var histogram = live.Histogram;
@@ -48,7 +48,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I15_YCbCrSwitchKeepsOrDropsTheVisualImage()
+        public void YCbCrSwitchKeepsOrDropsTheVisualImage()
         {
             var visual = Convert.ToHexString(new byte[] { 0xFF, 0xD8, 0x12, 0x34, 0x56, 0xFF, 0xD9 });
             var frame = new FffFrame();

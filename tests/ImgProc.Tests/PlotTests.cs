@@ -75,7 +75,7 @@ namespace ImgProc.Tests
         static double[] Values(IEnumerable<ImageResult> m) => m.SelectMany(v => new[] { v.Min.Value, v.Max.Value, v.Avg.Value }).ToArray();
 
         [Fact]
-        public void I13_PlotsEachFrameOfTheSubscribedShapesAndImage()
+        public void PlotsEachFrameOfTheSubscribedShapesAndImage()
         {
             using var w = new Watched();
             var (seq, plot, events) = (w.Seq, w.Plot, w.Events);
@@ -105,7 +105,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I13_ChangesToTheWatchedSequenceAreComputedAgain()
+        public void ChangesToTheWatchedSequenceAreComputedAgain()
         {
             using var w = new Watched();
             var (seq, plot) = (w.Seq, w.Plot);

@@ -30,7 +30,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I16_RecordsFramesThatOpenAsASequence()
+        public void RecordsFramesThatOpenAsASequence()
         {
             var states = new List<RecorderState>();
             var recorder = Recorder(states);
@@ -57,7 +57,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I16_AReusedBufferKeepsNoEarlierVisual()
+        public void AReusedBufferKeepsNoEarlierVisual()
         {
             var stream = Record(new ThermalRecorder(), r =>
             {
@@ -73,7 +73,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I16_FramesWhilePausedAreNotWritten()
+        public void FramesWhilePausedAreNotWritten()
         {
             var states = new List<RecorderState>();
             var recorder = Recorder(states);
@@ -92,7 +92,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I16_PrerecordedFramesComeFirst()
+        public void PrerecordedFramesComeFirst()
         {
             var recorder = new ThermalRecorder();
             recorder.PrerecordingSettings.Frames = 2;
@@ -103,7 +103,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I16_TimelapseSkipsFramesInsideTheSpan()
+        public void TimelapseSkipsFramesInsideTheSpan()
         {
             var recorder = new ThermalRecorder();
             recorder.TimelapseSettings.IsEnabled = true;
@@ -120,7 +120,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I16_LostFramesAndFailedSavesAreCountedAndReported()
+        public void LostFramesAndFailedSavesAreCountedAndReported()
         {
             var errors = new List<string>();
             var recorder = new ThermalRecorder();

@@ -10,7 +10,7 @@ namespace ImgProc.Tests
     public class SequenceTests
     {
         [Fact]
-        public void I11_OpensAndMovesThroughTheFrames()
+        public void OpensAndMovesThroughTheFrames()
         {
             using var seq = OpenSeq(Record(Frame(0), Frame(1), Frame(2)));
             var shown = new List<int>();
@@ -34,7 +34,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I11_MovesOutOfRangeAreRefused()
+        public void MovesOutOfRangeAreRefused()
         {
             using var seq = OpenSeq(Record(Frame(0), Frame(1)));
             int changes = 0;
@@ -49,7 +49,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I11_LoadsOnlyTheFirstFrame()
+        public void LoadsOnlyTheFirstFrame()
         {
             var stream = Record(Frame(0), Frame(1));
             using var seq = new SequenceThermalImage();
@@ -60,7 +60,7 @@ namespace ImgProc.Tests
         }
 
         [Fact]
-        public void I12_SavesExportsAndSwitchesAsyncLoading()
+        public void SavesExportsAndSwitchesAsyncLoading()
         {
             var stream = Record(Frame(0), Frame(1), Frame(2));
             using var seq = OpenSeq(stream);

@@ -54,8 +54,8 @@ static class Nlz
         => Assert.IsType<T>(new SDK().LoadSnapshot(Write(Text(keys, matrices, audio))));
 }
 
-// One class, so that the tests run one after another: O11 sets the camera variable, O12 the working folder.
-public class JobTests
+// One class, so that the tests run one after another: the remote control test sets the camera variable, the examples test the working folder.
+public class SdkTests
 {
     const string Leak = "type: leak\nthreshold_db: 45\nleak_size_lpmin: 12.5\ngas_type: AIR\nallowed_gas_types: AIR,NITROGEN\n" +
         "cost_mode: energy\nenergy_cost: 0.2\nvolume_cost: 0.03\nmass_cost: 0.4\nspecific_power: 6.5\n" +
@@ -68,7 +68,7 @@ public class JobTests
     static extern int setenv(string name, string value, int overwrite);
 
     [Fact]
-    public void O1_LoadsTheClassOfEachTypeFromFileAndStream()
+    public void LoadsTheClassOfEachTypeFromFileAndStream()
     {
         var sdk = new SDK();
         foreach (var (type, expected) in new[] { ("leak", typeof(LeakSnapshot)), ("pd", typeof(PdSnapshot)),
@@ -79,7 +79,7 @@ public class JobTests
     }
 
     [Fact]
-    public void O1_MissingOrCorruptFilesFail()
+    public void MissingOrCorruptFilesFail()
     {
         var sdk = new SDK();
         string missing = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".nlz");
@@ -90,7 +90,7 @@ public class JobTests
     }
 
     [Fact]
-    public void O2_Metadata()
+    public void Metadata()
     {
         var s = Nlz.Load<Snapshot>("type: level\ncreated_unixtime: 1700000000\ncreated_offset_min: 90\nlabel: Valve 3\n" +
             "currency: EUR\ncamera_type: SI2\ncamera_mode: Leak\nserial_number: SN-1\ndevice_label: Cam\nsoftware_version: 2.1\n" +
@@ -110,7 +110,7 @@ public class JobTests
     }
 
     [Fact]
-    public void O3_InputDataAndVendorBlobs()
+    public void InputDataAndVendorBlobs()
     {
         var s = Nlz.Load<Snapshot>("type: level\ninput: Plant\tNorth\ninput: Line\t4\nblob: acme\t00ff10");
         Assert.Equal(new Dictionary<string, string> { ["Plant"] = "North", ["Line"] = "4" }, s.InputData);
@@ -127,7 +127,7 @@ public class JobTests
     }
 
     [Fact]
-    public void O4_SavesChangesThatLoadAgain()
+    public void SavesChangesThatLoadAgain()
     {
         var s = Nlz.Load<LeakSnapshot>(Leak);
         s.Comments = "tab\there";
@@ -152,7 +152,7 @@ public class JobTests
     }
 
     [Fact]
-    public void O5_Images()
+    public void Images()
     {
         // matrix {{30, 60}, {40, 50}} over the 4x2 frame: at threshold 45 only its right column (x 2..3) shows
         var s = Nlz.Load<Snapshot>("type: level\nthreshold_db: 45\ndynamic_range: 1\ncamera_type: SI2");
@@ -193,7 +193,7 @@ public class JobTests
     }
 
     [Fact]
-    public void O6_Sound()
+    public void Sound()
     {
         // a 125 Hz sine at 1000 Hz: bin 64 of the 512-point DFT, row 32 of the 256-sample frames, a period of 8 samples
         float[] audio = Nlz.Wave(512, i => 0.8f * MathF.Sin(2 * MathF.PI * 125 * i / 1000));
@@ -217,7 +217,7 @@ public class JobTests
     }
 
     [Fact]
-    public void O7_SoundPressure()
+    public void SoundPressure()
     {
         var matrices = new[] { new float[,] { { 30, 31, 32 }, { 33, 70, 34 }, { 35, 36, 37 } },
                                new float[,] { { 40, 41, 42 }, { 43, 44, 45 }, { 80, 46, 47 } } };
@@ -239,7 +239,7 @@ public class JobTests
     }
 
     [Fact]
-    public void O8_LeakAnalysis()
+    public void LeakAnalysis()
     {
         var s = Nlz.Load<LeakSnapshot>(Leak); // its max SPL, 60 dB, reaches the 45 dB threshold
         double size = 12.5, year = 8760, used = 16 / 24.0 * 5 / 7 * 48 / 52 * year, air = 28.96 / 22.414, nitrogen = 28.01 / 22.414;
@@ -264,7 +264,7 @@ public class JobTests
     }
 
     [Fact]
-    public void O9_PartialDischarge()
+    public void PartialDischarge()
     {
         // 50 Hz mains at 1000 Hz: a pulse 5 samples (90 degrees) into every 20-sample cycle
         var s = Nlz.Load<PdSnapshot>("type: pd\nmains_hz: 50\nvoltage_kv: 11\nlocation: Bay 2\npd_location: Substation\t2\n" +
@@ -285,7 +285,7 @@ public class JobTests
     }
 
     [Fact]
-    public void O10_MechanicalAnalysis()
+    public void MechanicalAnalysis()
     {
         // 1 s at 1000 Hz: a hum with a knock every 50 samples; the analysis takes the 0.5 s before its position
         float[] audio = Nlz.Wave(1000, i => (i % 50 == 0 ? 1f : 0) + 0.1f * MathF.Sin(i));
@@ -299,7 +299,7 @@ public class JobTests
     }
 
     [Fact]
-    public void O11_RemoteControlOfTheCamera()
+    public void RemoteControlOfTheCamera()
     {
         string camera = Directory.CreateTempSubdirectory("obronex-camera").FullName;
         File.WriteAllText(Path.Combine(camera, "scene.nlz"), Nlz.Text("type: leak\nlabel: Scene"));
@@ -314,7 +314,7 @@ public class JobTests
     }
 
     [Fact]
-    public void O12_ExamplesRunOnASnapshot()
+    public void ExamplesRunOnASnapshot()
     {
         string dir = Directory.CreateTempSubdirectory("obronex-examples").FullName, before = Directory.GetCurrentDirectory();
         File.WriteAllText(Path.Combine(dir, "snapshot.nlz"), Nlz.Text(Leak + "\nlabel: Valve 7\ncurrency: CHF\ncamera_mode: Leak"));
