@@ -136,9 +136,8 @@ namespace ImgProc.Tests
             recorder.Close();
             Assert.False(small.CanRead);
 
-            // no free buffer: the buffers are set up again (a prerecording change) with none
+            // no free buffer: setting FramesInBuffer sets the buffers up again, with none
             recorder.FramesInBuffer = 0;
-            recorder.PrerecordingSettings.Frames = 0;
             Record(recorder, r => Assert.False(r.Add(Frame(0))));
             Assert.Equal((0, 1), (recorder.FrameCounter, recorder.LostFrames));
 

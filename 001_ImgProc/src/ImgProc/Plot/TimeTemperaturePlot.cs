@@ -386,10 +386,10 @@ namespace ImgProc.Plot
         
         public void Subscribe(MeasurementShape shape)
         {
+            // the monitored image first, as SyncMeasurements takes them
+            plotSequenceFile.SequenceToMonitor.ThermalImage.EnterLock();
             try
             {
-                // the monitored image first, as SyncMeasurements takes them
-                plotSequenceFile.SequenceToMonitor.ThermalImage.EnterLock();
                 lock (lockMeasurements)
                 {
                     if (plotMeasurementShapes == null)
